@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class DR_Weapon : dr.Weapon
+{
+	public Weapon LoadWeapon()
+	{
+		string weaponName = _WeaponID;
+		// The "_hc" variant shares the plain stakeGun prefab under Resources/Weapons;
+		// Resources.Load returns null when nothing matches.
+		if (weaponName == "stakeGun_hc")
+			weaponName = "stakeGun";
+
+		string name = "Weapons/" + weaponName;
+		return Resources.Load<Weapon>(name);
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Weapon adding spread settings: ray radius, ray distance and shoot-line angles.
+/// </summary>
+public class Shotgun : Weapon
+{
+    public float _ShotgunRayRadius;
+    
+    public float _ShotgunRayDistance;
+
+    public int _ShotgunShootLineCount;
+
+    public float _ShotgunShootLineAngleMin;
+
+    public float _ShotgunShootLineAngleMax;
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Weapon firing Stake prefabs, with a second clip drop point setup.
+/// </summary>
+public class StakeGun : Weapon
+{
+    public Stake _Stake;
+
+    public float _ShotImpulse;
+
+    public GameObject _FilledClipObject;
+
+    public Transform _ClipDropPoint2;
+
+    public Vector3 _ClipDropImpulse2;
+
+    public Vector3 _ClipDropTorque2;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds no members; all behaviour comes from dr.ZombieAnimation.
+/// </summary>
+public class ZombieAnimation : dr.ZombieAnimation
+{
+}

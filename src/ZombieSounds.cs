@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds no members; all behaviour comes from dr.ZombieSounds.
+/// </summary>
+public class ZombieSounds : dr.ZombieSounds
+{
+}

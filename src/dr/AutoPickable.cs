@@ -1,0 +1,11 @@
+namespace dr
+{
+	using UnityEngine;
+
+	/// <summary>
+	/// Declares no fields or methods of its own.
+	/// </summary>
+	public class AutoPickable : MonoBehaviour
+	{
+	}
+}
