@@ -61,7 +61,7 @@ public class Screen_MissionComplete
             m_params = param as Params;
 
             //create layer
-            m_layer = m_createLayer("missionComplete_screen", Renderer2D.RenderLayer.Layer0);
+            m_layer = m_createLayer("missionComplete_screen", ui.Renderer2D.RenderLayer.Layer0);
             if (m_layer != null)
             {
                 //background

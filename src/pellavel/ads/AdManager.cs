@@ -598,12 +598,12 @@ public static class AdManager
 	static IAdSystem		m_adSystem		= null;
 	static bool				m_onShowingAd	= false;
 
-	static bool[]			m_adPlaces		= new bool[(int)AdPlace.Max];
-	static float[]			m_adProbs		= new float[(int)AdPlace.Max];
+	static bool[]			m_adPlaces		= new bool[(int)AdPlace.AdPlaceCount];
+	static float[]			m_adProbs		= new float[(int)AdPlace.AdPlaceCount];
 	static float			m_lastAdsTime	= -float.MaxValue;
 
 	static List<IMoreAppAd>	m_moreApps		= new List<IMoreAppAd>();
-	static IMoreAppAd[]		m_currentMoreApps = new IMoreAppAd[(int)AdPlace.Max];
+	static IMoreAppAd[]		m_currentMoreApps = new IMoreAppAd[(int)AdPlace.AdPlaceCount];
 
 	static List<IRewardedVideoAdSystem>				m_videoSystems			= new List<IRewardedVideoAdSystem>();
 	static Dictionary<string, IRewardedVideoAdSystem>	m_currentVideoSystems	= new Dictionary<string, IRewardedVideoAdSystem>();
@@ -611,7 +611,7 @@ public static class AdManager
 	class AdParams
 	{
 		public int		adsGoodExp	= 3;	// 3 exp
-		public float[]	adsProb		= new float[(int)AdPlace.Max];
+		public float[]	adsProb		= new float[(int)AdPlace.AdPlaceCount];
 
 		public List<AdPriority>	adSystemsProb			= new List<AdPriority>();
 		public List<AdPriority>	moreAppPriority			= new List<AdPriority>();

@@ -1,0 +1,95 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The host's part of the game: it plays what the engine and the device do. It sets the screen, starts the app as the
+/// first scene would, runs frames, fills the scenes the game loads, and reads the device's input from standard input.
+/// </summary>
+public static class Host
+{
+    #region Settings
+    const float FRAME_TIME = 1f / 30f;
+    const int SCREEN_WIDTH = 1024;
+    const int SCREEN_HEIGHT = 768;
+    #endregion
+
+    public static void Main()
+    {
+        EngineLoop.SetScreenSize(SCREEN_WIDTH, SCREEN_HEIGHT);
+        SceneManager.sceneLoaded += OnSceneLoaded;
+        App.Start();
+
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            if (!RunCommand(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)))
+                break;
+        }
+        EngineLoop.Quit();
+    }
+
+    /// <summary>
+    /// Puts into a loaded scene what the scene holds: the menu scene holds the menu.
+    /// </summary>
+    static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        if (scene.name == "menu")
+            UnityEngine.Object.Instantiate(Resources.Load<DR_Menu>("Menu/Menu"));
+    }
+
+    /// <summary>
+    /// Runs one command; false on quit.
+    /// </summary>
+    static bool RunCommand(string[] args)
+    {
+        if (args.Length == 0)
+            return true;
+
+        switch (args[0])
+        {
+            case "frames":
+                EngineLoop.RunFrames(args.Length > 1 ? int.Parse(args[1]) : 1, FRAME_TIME);
+                break;
+            case "tap":
+                Tap(float.Parse(args[1], CultureInfo.InvariantCulture), float.Parse(args[2], CultureInfo.InvariantCulture));
+                break;
+            case "back":
+                EngineLoop.SetKeyDown(KeyCode.Escape);
+                EngineLoop.RunFrame(FRAME_TIME);
+                break;
+            case "pause":
+                EngineLoop.Pause(true);
+                break;
+            case "resume":
+                EngineLoop.Pause(false);
+                break;
+            case "show":
+                App.LoadMainMenu((DR_Menu.MenuScreen)Enum.Parse(typeof(DR_Menu.MenuScreen), args[1], true));
+                break;
+            case "screen":
+                Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
+                Console.WriteLine(DrawRecord.Describe());
+                break;
+            case "quit":
+                return false;
+            default:
+                Console.WriteLine("commands: frames N, tap X Y, back, pause, resume, show SCREEN, screen, quit");
+                break;
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// A finger down and up at X, Y in screen pixels from the top left, as the screen command prints them.
+    /// </summary>
+    static void Tap(float x, float y)
+    {
+        Vector2 position = new Vector2(x, Screen.height - y);
+        EngineLoop.AddTouch(0, position, TouchPhase.Began);
+        EngineLoop.RunFrame(FRAME_TIME);
+        EngineLoop.AddTouch(0, position, TouchPhase.Ended);
+        EngineLoop.RunFrame(FRAME_TIME);
+    }
+}

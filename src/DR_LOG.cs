@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's log, written through the engine's debug log.
+/// </summary>
+public static class DR_LOG
+{
+    public static void Log(string message)
+    {
+        Debug.Log(message);
+    }
+
+    public static void Warning(string warning)
+    {
+        Debug.LogWarning(warning);
+    }
+
+    public static void Error(string error)
+    {
+        Debug.LogError(error);
+    }
+}

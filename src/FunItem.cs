@@ -1,0 +1,6 @@
+/// <summary>
+/// Global-namespace fun item; all behaviour comes from dr.FunItem.
+/// </summary>
+public class FunItem : dr.FunItem
+{
+}

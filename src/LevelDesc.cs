@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A level prefab: its place and icons on the map and the generated level it plays. The instance
+/// made from it runs the level (dr.ISectorManager).
+/// </summary>
+public class LevelDesc : dr.Level, dr.ISectorManager
+{
+	public DRStyle_Image	_Icon;
+	public DRStyle_Image	_IconInactive;
+	public float			_MapX;
+	public float			_MapY;
+	public GeneratedLevel	_GeneratedLevel;
+	public bool				_Special;
+
+	#region Properties
+
+	/// <summary>The level's UID, built from its level id.</summary>
+	public dr.UID prefabUID { get { return new dr.UID(_LevelID); } }
+
+	/// <summary>A special level: playable again only after the account's special level timer.</summary>
+	public bool special { get { return _Special; } }
+
+	#endregion
+
+	#region Level instance
+
+	/// <summary>Starts the level with no light probe objects.</summary>
+	public void Init()
+	{
+		m_lightProbeObjects.Clear();
+	}
+
+	/// <summary>Restarts the level: the objects added since the start are dropped as in ManualDestroy.</summary>
+	public void Restart()
+	{
+		ManualDestroy();
+	}
+
+	/// <summary>Updates the current enemies by the game delta time.</summary>
+	public void ManualUpdate()
+	{
+		if(App.enemies != null)
+			App.enemies.UpdateEnemies(App.gameDeltaTime);
+	}
+
+	/// <summary>Destroys the auto-destroy light probe objects and forgets all of them.</summary>
+	public void ManualDestroy()
+	{
+		foreach(KeyValuePair<GameObject, bool> pair in m_lightProbeObjects)
+		{
+			if(pair.Value && pair.Key)
+				Destroy(pair.Key);
+		}
+		m_lightProbeObjects.Clear();
+	}
+
+	/// <summary>The level keeps nothing that must react to an app pause.</summary>
+	public void OnAppPause()
+	{
+	}
+
+	public void AddLightProbeObject(GameObject gameObject, bool autoDestroy)
+	{
+		m_lightProbeObjects[gameObject] = autoDestroy;
+	}
+
+	public void RemoveLightProbeObject(GameObject gameObject)
+	{
+		m_lightProbeObjects.Remove(gameObject);
+	}
+
+	#endregion
+
+	Dictionary<GameObject, bool> m_lightProbeObjects = new Dictionary<GameObject, bool>();
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+/// <summary>
+/// The social screen, opened on a tab; back returns to the map.
+/// </summary>
+public class Screen_Social : ui.Screen
+{
+	public enum Tab
+	{
+		Events,
+	}
+
+	public class Params
+	{
+		public Tab showTab = Tab.Events;
+	}
+
+	public ui.Image.InspectorParams2		_Background;
+	public ui.StaticText.InspectorParams	_Title;
+	public ui.TextButton.InspectorParams2	_ButtonBack;
+
+	private ui.Layer m_layer = null;
+
+	protected override bool OnBackButton()
+	{
+		if(m_layer == null)
+			return false;
+
+		m_layer.FireEvent(new ui.Event("screen_map"));
+		return true;
+	}
+
+	public override void Init(CreateLayer createLayer, DestroyLayer destroyLayer, object param)
+	{
+		base.Init(createLayer, destroyLayer, param);
+
+		m_layer = createLayer("social_screen", ui.Renderer2D.RenderLayer.Layer0);
+		if(m_layer == null)
+			return;
+
+		m_layer.CreateImage(_Background);
+		m_layer.CreateText(_Title);
+		m_layer.CreateButton(_ButtonBack, new ui.Event("screen_map"));
+	}
+
+	public override void ManualDestroy()
+	{
+		if(m_layer != null)
+		{
+			m_destroyLayer(m_layer.name);
+			m_layer = null;
+		}
+		base.ManualDestroy();
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace dr
+{
+	/// <summary>
+	/// Achievement component of the game's achievements list.
+	/// </summary>
+	public class Achievement : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace dr
+{
+	/// <summary>
+	/// Ammo pickup component.
+	/// </summary>
+	public class Ammo : MonoBehaviour
+	{
+	}
+}

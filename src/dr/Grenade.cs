@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace dr
+{
+	/// <summary>
+	/// Base component of a hand grenade.
+	/// </summary>
+	public class Grenade : MonoBehaviour
+	{
+	}
+}

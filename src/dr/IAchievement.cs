@@ -1,0 +1,9 @@
+namespace dr
+{
+	/// <summary>
+	/// An achievement of the social platform.
+	/// </summary>
+	public interface IAchievement
+	{
+	}
+}

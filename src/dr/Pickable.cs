@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace dr
+{
+	/// <summary>
+	/// Pickable item component.
+	/// </summary>
+	public class Pickable : MonoBehaviour
+	{
+	}
+}

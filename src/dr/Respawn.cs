@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace dr
+{
+	/// <summary>
+	/// Respawn point component.
+	/// </summary>
+	public class Respawn : MonoBehaviour
+	{
+	}
+}

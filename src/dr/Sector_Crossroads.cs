@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace dr
+{
+	/// <summary>
+	/// Crossroads street sector.
+	/// </summary>
+	public class Sector_Crossroads : MonoBehaviour
+	{
+	}
+}

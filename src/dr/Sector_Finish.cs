@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace dr
+{
+	/// <summary>
+	/// Finish street sector.
+	/// </summary>
+	public class Sector_Finish : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace dr
+{
+	/// <summary>
+	/// T-junction street sector.
+	/// </summary>
+	public class Sector_TJunction : MonoBehaviour
+	{
+	}
+}

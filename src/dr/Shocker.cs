@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace dr
+{
+	/// <summary>
+	/// Shocker fun item component.
+	/// </summary>
+	public class Shocker : MonoBehaviour
+	{
+	}
+}

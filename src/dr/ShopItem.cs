@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace dr
+{
+	/// <summary>
+	/// Shop item data.
+	/// </summary>
+	public class ShopItem : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace dr
+{
+	/// <summary>
+	/// Special item data of the shop.
+	/// </summary>
+	public class SpecialItem : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace dr
+{
+	/// <summary>
+	/// Suit data of the shop.
+	/// </summary>
+	public class SuitData : MonoBehaviour
+	{
+	}
+}

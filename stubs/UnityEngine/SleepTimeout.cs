@@ -1,0 +1,13 @@
+// Part of the plain stand-in for the Unity engine.
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Values for Screen.sleepTimeout.
+    /// </summary>
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+}
