@@ -77,7 +77,7 @@ public class DR_APP : MonoBehaviour
 
         m_globalParams = Resources.Load<GlobalParams>("Core/GlobalParams");
         m_account = new Account();
-        m_social = new Social(null);
+        m_social = new Social(new SocialPlatform());
 
         m_initialized = true;
     }

@@ -1,7 +1,7 @@
 using dr;
 
 /// <summary>
-/// The social platform's achievements and leaderboards, through an ISocialProvider (none: every call does nothing).
+/// The social platform's achievements and leaderboards, through an ISocialProvider.
 /// </summary>
 public class Social
 {
@@ -10,14 +10,11 @@ public class Social
     public Social(ISocialProvider provider)
     {
         m_provider = provider;
-        if (m_provider != null)
-            m_provider.Init();
+        m_provider.Init();
     }
 
     public void Authenticate()
     {
-        if (m_provider == null)
-            return;
         m_provider.Authenticate(OnResult);
     }
 
@@ -26,8 +23,6 @@ public class Social
     /// </summary>
     public void OnRankReached(int rank)
     {
-        if (m_provider == null)
-            return;
         m_provider.SubmitAchievement("rank_" + rank, 100f, OnSubmitted);
     }
 
@@ -40,14 +35,12 @@ public class Social
 
     public void ShowAchievementsUI()
     {
-        if (m_provider != null)
-            m_provider.ShowAchievementsUI();
+        m_provider.ShowAchievementsUI();
     }
 
     public void ShowLeaderboardUI()
     {
-        if (m_provider != null)
-            m_provider.ShowLeaderboardUI();
+        m_provider.ShowLeaderboardUI();
     }
 
     void OnResult(string error)

@@ -35,6 +35,7 @@ public static class Host
     /// </summary>
     static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
+        Console.WriteLine("scene loaded: " + scene.name);
         if (scene.name == "menu")
             UnityEngine.Object.Instantiate(Resources.Load<DR_Menu>("Menu/Menu"));
     }

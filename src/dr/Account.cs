@@ -289,12 +289,12 @@ namespace dr
 			return null;
 		}
 
-		/// <summary>A New level becomes Open.</summary>
+		/// <summary>A New level becomes Played: seen, still tappable, no longer marked new.</summary>
 		public void DropNewLevelState(UID uid)
 		{
 			LevelState state = GetLevelState(uid);
 			if(state != null && state.state == LevelState.State.New)
-				state.state = LevelState.State.Open;
+				state.state = LevelState.State.Played;
 		}
 
 		/// <summary>

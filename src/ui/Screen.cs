@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using dr;
 
@@ -164,7 +163,7 @@ public class Screen : MonoBehaviour
 		m_dialogLayer.CreateButton(_DialogButtonNo, noEvent);
 	}
 
-	/// <summary>Tells of the one-time reward of RewardManager (Money(1000, 0)).</summary>
+	/// <summary>Tells of a one-time reward of RewardManager, which pays Money(1000, 0).</summary>
 	public void CreateRewardCashDialog(Event okEvent)
 	{
 		CreateOkDialog("You got a reward!", "+1000 cash", okEvent);
@@ -172,7 +171,7 @@ public class Screen : MonoBehaviour
 
 	public void CreateRewardCoinsDialog(Event okEvent)
 	{
-		CreateOkDialog("You got a reward!", "+1000 coins", okEvent);
+		CreateOkDialog("You got a reward!", "Coins added", okEvent);
 	}
 
 	public void CreateInAppDisabledDialog()
@@ -412,7 +411,12 @@ public class Screen : MonoBehaviour
 	{
 		int views = pellavel.ads.AdManager.GetVideoReward(m_watchReward);
 		if(views <= 0)
+		{
+			// A video closed before its end leaves the window open for another try.
+			if(!pellavel.ads.AdManager.onVideo)
+				m_watching = false;
 			return;
+		}
 
 		int amount = views * pellavel.ads.AdManager.GetVideoRewardAmount(m_watchReward);
 		pellavel.ads.AdManager.DropVideoReward(m_watchReward);
