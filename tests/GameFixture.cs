@@ -38,6 +38,49 @@ public sealed class GameFixture
         return condition();
     }
 
+    public void RunFrames(int count)
+    {
+        EngineLoop.RunFrames(count, FRAME_TIME);
+    }
+
+    /// <summary>
+    /// Goes to the menu screen and runs frames until the menu shows it.
+    /// </summary>
+    public void ShowScreen(DR_Menu.MenuScreen screen, object param = null)
+    {
+        App.LoadMainMenu(screen, param);
+        RunFrames(60);
+    }
+
+    /// <summary>
+    /// A finger down and up at X, Y in pixels from the top left, as the draw record gives them.
+    /// </summary>
+    public void Tap(float x, float y)
+    {
+        Vector2 position = new Vector2(x, Screen.height - y);
+        EngineLoop.AddTouch(0, position, TouchPhase.Began);
+        EngineLoop.RunFrame(FRAME_TIME);
+        EngineLoop.AddTouch(0, position, TouchPhase.Ended);
+        EngineLoop.RunFrame(FRAME_TIME);
+    }
+
+    /// <summary>
+    /// Taps the middle of the last drawn label with this text; false when none was drawn.
+    /// </summary>
+    public bool TapText(string text)
+    {
+        for (int i = DrawRecord.items.Count - 1; i >= 0; --i)
+        {
+            DrawRecord.Item item = DrawRecord.items[i];
+            if (item.text == text)
+            {
+                Tap(item.rect.x + item.rect.width / 2, item.rect.y + item.rect.height / 2);
+                return true;
+            }
+        }
+        return false;
+    }
+
     /// <summary>
     /// What the menu scene holds, as the host puts it there.
     /// </summary>
