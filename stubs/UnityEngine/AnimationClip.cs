@@ -2,20 +2,8 @@
 
 namespace UnityEngine
 {
-    /// <summary>
-    /// An animation placeholder with a length; nothing is animated.
-    /// </summary>
-    public sealed class AnimationClip : Object
-    {
-        #region Fields
-        float m_length = 0f;
-        #endregion
-
-        #region Properties
-        public float length
-        {
-            get { return m_length; }
-        }
-        #endregion
-    }
+	/// <summary>An animation placeholder; nothing is animated.</summary>
+	public sealed class AnimationClip : Object
+	{
+	}
 }

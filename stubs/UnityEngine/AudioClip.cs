@@ -2,21 +2,10 @@
 
 namespace UnityEngine
 {
-    /// <summary>
-    /// A sound placeholder with a length; it holds no samples.
-    /// </summary>
-    public sealed class AudioClip : Object
-    {
-        #region Fields
-        float m_length = 0f;
-        #endregion
-
-        #region Properties
-        /// <summary>Length in seconds.</summary>
-        public float length
-        {
-            get { return m_length; }
-        }
-        #endregion
-    }
+	/// <summary>A sound placeholder with a length; it holds no samples.</summary>
+	public sealed class AudioClip : Object
+	{
+		/// <summary>Length in seconds.</summary>
+		public float length { get; internal set; }
+	}
 }

@@ -2,33 +2,12 @@
 
 namespace UnityEngine
 {
-    /// <summary>
-    /// A box shape of <see cref="size"/> around <see cref="center"/> (local space).
-    /// </summary>
-    public class BoxCollider : Collider
-    {
-        #region Fields
-        Vector3 m_center = Vector3.zero;
-        Vector3 m_size = Vector3.one;
-        #endregion
+	/// <summary>A box shape of size around center (local space).</summary>
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = new Vector3(1f, 1f, 1f);
 
-        #region Properties
-        public Vector3 center
-        {
-            get { return m_center; }
-            set { m_center = value; }
-        }
-
-        public Vector3 size
-        {
-            get { return m_size; }
-            set { m_size = value; }
-        }
-
-        internal override Bounds ComputeBounds()
-        {
-            return LocalBoxToWorld(m_center, m_size);
-        }
-        #endregion
-    }
+		internal override Bounds GetBounds() => Box(center, size);
+	}
 }

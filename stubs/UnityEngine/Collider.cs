@@ -2,64 +2,47 @@
 
 namespace UnityEngine
 {
-    /// <summary>
-    /// A shape for the simple physics; a plain Collider is a point at its transform.
-    /// </summary>
-    public class Collider : Component
-    {
-        #region Fields
-        bool m_enabled = true;
-        bool m_isTrigger;
-        #endregion
+	/// <summary>An axis-aligned box given by its center and size.</summary>
+	public struct Bounds
+	{
+		public Vector3 center, size;
 
-        #region Properties
-        public bool enabled
-        {
-            get { return m_enabled; }
-            set { m_enabled = value; }
-        }
+		internal Vector3 min => center - size / 2f;
+		internal Vector3 max => center + size / 2f;
+	}
 
-        public bool isTrigger
-        {
-            get { return m_isTrigger; }
-            set { m_isTrigger = value; }
-        }
+	/// <summary>A shape for the simple physics; a plain Collider is a point at its transform.</summary>
+	public class Collider : Component
+	{
+		public bool isTrigger { get; set; }
 
-        /// <summary>The world-space axis-aligned box around the shape.</summary>
-        public Bounds bounds
-        {
-            get { return ComputeBounds(); }
-        }
+		/// <summary>The world-space axis-aligned box around the shape.</summary>
+		public Bounds bounds => GetBounds();
 
-        /// <summary>The rigidbody on this object or the nearest parent.</summary>
-        public Rigidbody attachedRigidbody
-        {
-            get { return gameObject.GetComponentInParent<Rigidbody>(); }
-        }
+		internal virtual Bounds GetBounds() => Box(Vector3.zero, Vector3.zero);
 
-        internal virtual Bounds ComputeBounds()
-        {
-            return new Bounds(transform.position, Vector3.zero);
-        }
+		/// <summary>The rigidbody on this object or the nearest parent.</summary>
+		internal Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; !(t is null); t = t.parent)
+					if (t.GetComponent<Rigidbody>() is Rigidbody body && body)
+						return body;
+				return null;
+			}
+		}
 
-        internal bool isLive
-        {
-            get { return IsAlive(this) && m_enabled && gameObject.inScene && gameObject.activeInHierarchy; }
-        }
-
-        /// <summary>The world-space box of a local box, through the transform.</summary>
-        internal Bounds LocalBoxToWorld(Vector3 center, Vector3 size)
-        {
-            Matrix4x4 m = transform.localToWorldMatrix;
-            Vector3 e = size * 0.5f;
-            Bounds b = new Bounds(m.MultiplyPoint3x4(center), Vector3.zero);
-            for (int i = 0; i < 8; i++)
-            {
-                Vector3 corner = center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z);
-                b.Encapsulate(m.MultiplyPoint3x4(corner));
-            }
-            return b;
-        }
-        #endregion
-    }
+		/// <summary>The world-space axis-aligned box around a local box.</summary>
+		internal Bounds Box(Vector3 center, Vector3 size)
+		{
+			Quaternion q = transform.rotation;
+			Vector3 x = q * new Vector3(size.x, 0f, 0f), y = q * new Vector3(0f, size.y, 0f), z = q * new Vector3(0f, 0f, size.z);
+			return new Bounds
+			{
+				center = transform.position + q * center,
+				size = new Vector3(Mathf.Abs(x.x) + Mathf.Abs(y.x) + Mathf.Abs(z.x), Mathf.Abs(x.y) + Mathf.Abs(y.y) + Mathf.Abs(z.y), Mathf.Abs(x.z) + Mathf.Abs(y.z) + Mathf.Abs(z.z)),
+			};
+		}
+	}
 }

@@ -2,590 +2,310 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    /// <summary>
-    /// The stand-in's frame driver for the host and the tests; not part of Unity's API.
-    /// <para>RunFrame(dt) runs one frame: time advances (Time.timeScale scales deltaTime), the draw record is cleared,
-    /// physics steps, Start runs for new components, then Update, coroutines, LateUpdate, end-of-frame destroys,
-    /// pending scene loads, and the input set for the frame is cleared.</para>
-    /// <para>Pause/Quit send OnApplicationPause/OnApplicationQuit; Reset destroys everything and clears all static state.</para>
-    /// <para>Input for the next frame: SetKeyDown, SetKey, SetKeyUp, AddTouch, SetMousePosition, SetMouseButton(Down/Up).
-    /// Observations: log, openedUrl, activityIndicatorVisible, quitRequested, isPaused, sceneObjects.</para>
-    /// <para>Environment: PROGRAM_PREFS_FILE (PlayerPrefs file), PROGRAM_WWW_REDIRECT (server all WWW requests go to).</para>
-    /// </summary>
-    public static class EngineLoop
-    {
-        #region Types
-        /// <summary>One line written through Debug.</summary>
-        public struct LogEntry
-        {
-            public LogType type;
-            public string message;
+	/// <summary>
+	/// The stand-in's frame driver for the host and the tests; not part of Unity's API. RunFrame(dt) runs one frame: Time
+	/// advances (Time.timeScale scales deltaTime), the draw record is cleared, physics steps, Start runs for new components,
+	/// then Update, coroutines, LateUpdate, end-of-frame destroys and pending scene loads, and the frame's input (SetKeyDown,
+	/// AddTouch) is cleared. Pause/Quit send OnApplicationPause/OnApplicationQuit; Reset destroys everything and clears all
+	/// static state. Debug lines are kept in log. PlayerPrefs and WWW read PROGRAM_PREFS_FILE and PROGRAM_WWW_REDIRECT.
+	/// </summary>
+	public static class EngineLoop
+	{
+		/// <summary>One line written through Debug.</summary>
+		public struct LogEntry
+		{
+			public LogType type;
+			public string message;
+		}
 
-            public override string ToString()
-            {
-                return type + ": " + message;
-            }
-        }
+		static readonly List<GameObject> m_objects = new List<GameObject>();
+		static readonly List<(Object target, float due)> m_destroys = new List<(Object, float)>();
+		static readonly List<(string scene, AsyncOperation operation)> m_loads = new List<(string, AsyncOperation)>();
+		static readonly List<Coroutine> m_coroutines = new List<Coroutine>();
+		static readonly List<LogEntry> m_log = new List<LogEntry>();
 
-        struct PendingDestroy
-        {
-            public Object target;
-            public float due;
-        }
+		/// <summary>Whether Debug lines are also written to the console.</summary>
+		public static bool logToConsole = true;
 
-        struct PendingLoad
-        {
-            public string scene;
-            public LoadSceneMode mode;
-            public AsyncOperation operation;
-        }
-        #endregion
+		#region Driving
+		/// <summary>Runs one frame of deltaTime seconds (before Time.timeScale).</summary>
+		public static void RunFrame(float deltaTime)
+		{
+			Time.Advance(Math.Max(deltaTime, 0f));
+			DrawRecord.Clear();
+			Physics.Step(Time.deltaTime);
+			foreach (MonoBehaviour b in Behaviours())
+				if (!b.started && Runnable(b))
+				{
+					b.started = true;
+					if (Messages.Invoke(b, "Start") is IEnumerator routine)
+						StartCoroutine(b, routine);
+				}
+			foreach (MonoBehaviour b in Behaviours())
+				if (b.started && Runnable(b))
+					Messages.Invoke(b, "Update");
+			foreach (Coroutine c in m_coroutines.ToArray())
+				if (c.owner && c.owner.gameObject.activeInHierarchy)
+					StepCoroutine(c);
+				else
+					c.Stop();
+			m_coroutines.RemoveAll(c => c.done);
+			foreach (MonoBehaviour b in Behaviours())
+				if (b.started && Runnable(b))
+					Messages.Invoke(b, "LateUpdate");
+			ProcessDestroys();
+			ProcessSceneLoads();
+			m_objects.RemoveAll(go => go.destroyed);
+			Input.EndFrame();
+		}
 
-        #region Fields
-        const int MaxLogEntries = 10000;
+		public static void RunFrames(int count, float deltaTime)
+		{
+			for (int i = 0; i < count; i++)
+				RunFrame(deltaTime);
+		}
 
-        static readonly List<GameObject> m_sceneObjects = new List<GameObject>();
-        static readonly List<PendingDestroy> m_pendingDestroys = new List<PendingDestroy>();
-        static readonly List<PendingLoad> m_pendingLoads = new List<PendingLoad>();
-        static readonly List<Coroutine> m_coroutines = new List<Coroutine>();
-        static readonly List<LogEntry> m_log = new List<LogEntry>();
-        static string m_openedUrl;
-        static bool m_activityIndicatorVisible;
-        static bool m_quitRequested;
-        static bool m_paused;
-        static bool m_debugBuild;
-        static string m_resourcesRoot;
+		public static void Pause(bool paused) => Send("OnApplicationPause", paused);
 
-        /// <summary>Whether Debug lines are also written to the console (default true).</summary>
-        public static bool logToConsole = true;
+		/// <summary>Sends OnApplicationQuit and saves PlayerPrefs.</summary>
+		public static void Quit()
+		{
+			Send("OnApplicationQuit", null);
+			PlayerPrefs.Save();
+		}
 
-        /// <summary>Whether an exception thrown by a message or coroutine is rethrown after being logged (default false: logged only, as in Unity).</summary>
-        public static bool rethrowExceptions;
-        #endregion
+		/// <summary>Destroys every object (no messages) and clears all static state, so a test can start fresh.</summary>
+		public static void Reset()
+		{
+			m_objects.ForEach(MarkDestroyed);
+			m_coroutines.ForEach(c => c.Stop());
+			m_objects.Clear();
+			m_destroys.Clear();
+			m_loads.Clear();
+			m_coroutines.Clear();
+			m_log.Clear();
+			Resources.Clear();
+			PlayerPrefs.Forget();
+			Input.EndFrame();
+			DrawRecord.Clear();
+			Time.Reset();
+			Screen.Reset();
+			SceneManager.Reset();
+			Physics.Reset();
+			Application.backgroundLoadingPriority = ThreadPriority.Normal;
+		}
 
-        #region Frame
-        /// <summary>Runs one frame of <paramref name="deltaTime"/> seconds (before Time.timeScale).</summary>
-        public static void RunFrame(float deltaTime)
-        {
-            Time.Advance(deltaTime < 0f ? 0f : deltaTime);
-            DrawRecord.Clear();
-            Physics.Step(Time.deltaTime);
-            foreach (MonoBehaviour b in Behaviours())
-            {
-                if (!IsRunnable(b) || b.started)
-                    continue;
-                b.started = true;
-                IEnumerator routine = Messages.Invoke(b, "Start") as IEnumerator;
-                if (routine != null)
-                    StartCoroutine(b, routine);
-            }
-            foreach (MonoBehaviour b in Behaviours())
-                if (b.started && IsRunnable(b))
-                    Messages.Invoke(b, "Update");
-            StepCoroutines();
-            foreach (MonoBehaviour b in Behaviours())
-                if (b.started && IsRunnable(b))
-                    Messages.Invoke(b, "LateUpdate");
-            ProcessDestroys();
-            ProcessSceneLoads();
-            m_sceneObjects.RemoveAll(go => go.isDestroyed);
-            Input.EndFrame();
-        }
+		public static void SetScreenSize(int width, int height)
+		{
+			Screen.width = width;
+			Screen.height = height;
+		}
 
-        /// <summary>Runs <paramref name="count"/> frames of <paramref name="deltaTime"/> seconds each.</summary>
-        public static void RunFrames(int count, float deltaTime)
-        {
-            for (int i = 0; i < count; i++)
-                RunFrame(deltaTime);
-        }
+		/// <summary>The key goes down during the next frame.</summary>
+		public static void SetKeyDown(KeyCode key) => Input.keysDown.Add(key);
 
-        /// <summary>Sends OnApplicationPause(paused) to all scene objects.</summary>
-        public static void Pause(bool paused)
-        {
-            m_paused = paused;
-            foreach (MonoBehaviour b in Behaviours())
-                if (b.awoken && Object.IsAlive(b) && b.gameObject.activeInHierarchy)
-                    Messages.Invoke(b, "OnApplicationPause", paused);
-        }
+		/// <summary>Adds a touch to the next frame.</summary>
+		public static void AddTouch(int fingerId, Vector2 position, TouchPhase phase) => Input.touchList.Add(new Touch { fingerId = fingerId, position = position, phase = phase });
 
-        /// <summary>Sends OnApplicationQuit to all scene objects and saves PlayerPrefs.</summary>
-        public static void Quit()
-        {
-            m_quitRequested = true;
-            foreach (MonoBehaviour b in Behaviours())
-                if (b.awoken && Object.IsAlive(b) && b.gameObject.activeInHierarchy)
-                    Messages.Invoke(b, "OnApplicationQuit");
-            PlayerPrefs.Save();
-        }
+		/// <summary>Every line logged through Debug since the last Reset (the latest 10000).</summary>
+		public static IReadOnlyList<LogEntry> log => m_log;
 
-        /// <summary>Destroys every object (no messages) and clears all static state, so a test can start fresh: scene,
-        /// pending destroys and loads, coroutines, cached assets, PlayerPrefs read, input, draw record, log, Time, Screen,
-        /// active scene and sceneLoaded handlers. The driver options (logToConsole, rethrowExceptions, resourcesRoot) stay.</summary>
-        public static void Reset()
-        {
-            foreach (GameObject go in m_sceneObjects)
-            {
-                foreach (Component c in go.components)
-                    c.MarkDestroyed();
-                go.MarkDestroyed();
-            }
-            m_sceneObjects.Clear();
-            m_pendingDestroys.Clear();
-            m_pendingLoads.Clear();
-            foreach (Coroutine c in m_coroutines)
-                c.Stop();
-            m_coroutines.Clear();
-            m_log.Clear();
-            m_openedUrl = null;
-            m_activityIndicatorVisible = false;
-            m_quitRequested = false;
-            m_paused = false;
-            m_debugBuild = false;
-            AssetReader.Clear();
-            PlayerPrefs.Forget();
-            Input.Clear();
-            DrawRecord.Clear();
-            Time.Reset();
-            Screen.Reset();
-            SceneManager.Reset();
-            Physics.Reset();
-            GUI.color = Color.white;
-            AudioListener.volume = 1f;
-            AudioListener.pause = false;
-            Application.backgroundLoadingPriority = ThreadPriority.Normal;
-        }
-        #endregion
+		internal static void AddLog(LogType type, object message, string stackTrace = null)
+		{
+			if (m_log.Count >= 10000)
+				m_log.RemoveAt(0);
+			m_log.Add(new LogEntry { type = type, message = message?.ToString() ?? "Null" });
+			if (!logToConsole)
+				return;
+			Console.WriteLine((type == LogType.Log ? "" : "[" + type.ToString().ToLowerInvariant() + "] ") + m_log[m_log.Count - 1].message);
+			if (stackTrace != null)
+				Console.WriteLine(stackTrace);
+		}
+		#endregion
 
-        #region Host settings
-        /// <summary>Sets Screen.width and Screen.height.</summary>
-        public static void SetScreenSize(int width, int height)
-        {
-            Screen.SetSize(width, height);
-        }
+		#region Scene objects
+		internal static void RegisterSceneObject(GameObject go) => m_objects.Add(go);
 
-        /// <summary>Sets Screen.dpi.</summary>
-        public static void SetScreenDpi(float dpi)
-        {
-            Screen.SetDpi(dpi);
-        }
+		/// <summary>The live scene objects active in the hierarchy.</summary>
+		internal static List<GameObject> sceneObjects => m_objects.FindAll(go => !go.destroyed && go.activeInHierarchy);
 
-        /// <summary>Sets Debug.isDebugBuild.</summary>
-        public static void SetDebugBuild(bool debugBuild)
-        {
-            m_debugBuild = debugBuild;
-        }
+		internal static Object FindSceneObject(Type type)
+		{
+			foreach (GameObject go in sceneObjects)
+			{
+				Object o = type == typeof(GameObject) ? go : go.GetComponent(type);
+				if (o)
+					return o;
+			}
+			return null;
+		}
 
-        internal static bool debugBuild
-        {
-            get { return m_debugBuild; }
-        }
+		static List<MonoBehaviour> Behaviours()
+		{
+			List<MonoBehaviour> list = new List<MonoBehaviour>();
+			foreach (GameObject go in m_objects.ToArray())
+				if (!go.destroyed)
+					foreach (Component c in go.components)
+						if (c is MonoBehaviour b)
+							list.Add(b);
+			return list;
+		}
 
-        /// <summary>The folder Resources.Load reads (default: "Resources" next to the running assembly).</summary>
-        public static string resourcesRoot
-        {
-            get { return m_resourcesRoot ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
-            set
-            {
-                m_resourcesRoot = value;
-                AssetReader.Clear();
-            }
-        }
-        #endregion
+		static bool Runnable(MonoBehaviour b) => b && b.awoken && b.enabled && b.gameObject.activeInHierarchy;
 
-        #region Input
-        /// <summary>The key goes down (and is held) during the next frame.</summary>
-        public static void SetKeyDown(KeyCode key)
-        {
-            Input.SetKey(key, true, true, false);
-        }
+		static void Send(string message, object arg)
+		{
+			foreach (MonoBehaviour b in Behaviours())
+				if (b && b.awoken && b.gameObject.activeInHierarchy)
+					Messages.Invoke(b, message, arg);
+		}
 
-        /// <summary>The key is held during the next frame.</summary>
-        public static void SetKey(KeyCode key)
-        {
-            Input.SetKey(key, false, true, false);
-        }
+		internal static void AwakeComponent(Component c)
+		{
+			if (c.awoken)
+				return;
+			c.awoken = true;
+			if (c is MonoBehaviour)
+				Messages.Invoke(c, "Awake");
+		}
 
-        /// <summary>The key is released during the next frame.</summary>
-        public static void SetKeyUp(KeyCode key)
-        {
-            Input.SetKey(key, false, false, true);
-        }
+		/// <summary>Runs Awake on components of the active part of the tree that were not awoken yet.</summary>
+		internal static void AwakeTree(GameObject go)
+		{
+			if (!go || !go.inScene || !go.activeInHierarchy)
+				return;
+			foreach (Component c in go.components.ToArray())
+				if (c)
+					AwakeComponent(c);
+			foreach (Transform child in go.transform)
+				AwakeTree(child.gameObject);
+		}
 
-        /// <summary>Adds a touch to the next frame.</summary>
-        public static void AddTouch(Touch touch)
-        {
-            Input.AddTouch(touch);
-        }
+		internal static void MarkDestroyed(GameObject go)
+		{
+			go.destroyed = true;
+			go.components.ForEach(c => c.destroyed = true);
+		}
+		#endregion
 
-        public static void AddTouch(int fingerId, Vector2 position, TouchPhase phase)
-        {
-            Touch t = new Touch();
-            t.fingerId = fingerId;
-            t.position = position;
-            t.rawPosition = position;
-            t.phase = phase;
-            t.tapCount = 1;
-            Input.AddTouch(t);
-        }
+		#region Coroutines
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			Coroutine c = new Coroutine(owner, routine);
+			m_coroutines.Add(c);
+			StepCoroutine(c);
+			return c;
+		}
 
-        /// <summary>Sets Input.mousePosition (kept until changed).</summary>
-        public static void SetMousePosition(Vector3 position)
-        {
-            Input.SetMousePosition(position);
-        }
+		internal static void StopCoroutines(MonoBehaviour owner)
+		{
+			foreach (Coroutine c in m_coroutines)
+				if (ReferenceEquals(c.owner, owner))
+					c.Stop();
+		}
 
-        /// <summary>The mouse button goes down (and is held) during the next frame.</summary>
-        public static void SetMouseButtonDown(int button)
-        {
-            Input.SetMouseButton(button, true, true, false);
-        }
+		static void StepCoroutine(Coroutine c)
+		{
+			try
+			{
+				c.Step();
+			}
+			catch (Exception e)
+			{
+				c.Stop();
+				Debug.LogException(e);
+			}
+		}
+		#endregion
 
-        /// <summary>The mouse button is held during the next frame.</summary>
-        public static void SetMouseButton(int button)
-        {
-            Input.SetMouseButton(button, false, true, false);
-        }
+		#region Destruction and scene loads
+		internal static void ScheduleDestroy(Object target, float delay) => m_destroys.Add((target, Time.time + Math.Max(delay, 0f)));
 
-        /// <summary>The mouse button is released during the next frame.</summary>
-        public static void SetMouseButtonUp(int button)
-        {
-            Input.SetMouseButton(button, false, false, true);
-        }
-        #endregion
+		static void ProcessDestroys()
+		{
+			for (int pass = 0; pass < 100; pass++)
+			{
+				List<Object> ready = m_destroys.FindAll(p => p.due <= Time.time).ConvertAll(p => p.target);
+				m_destroys.RemoveAll(p => p.due <= Time.time || !p.target);
+				if (ready.Count == 0)
+					return;
+				ready.ForEach(DestroyNow);
+			}
+		}
 
-        #region Observations
-        /// <summary>Every line logged through Debug since the last Reset or ClearLog (the latest 10000).</summary>
-        public static IReadOnlyList<LogEntry> log
-        {
-            get { return m_log; }
-        }
+		/// <summary>Sends OnDestroy to the awoken scene MonoBehaviours of the object (of the whole tree for a GameObject), then destroys them.</summary>
+		internal static void DestroyNow(Object obj)
+		{
+			if (!obj || obj.destroying)
+				return;
+			if (obj is Transform)
+				Debug.LogError("Destroying the transform component is not allowed.");
+			else if (obj is GameObject root)
+			{
+				GameObject[] tree = Array.ConvertAll(root.GetComponentsInChildren<Transform>(true), t => t.gameObject);
+				foreach (GameObject go in tree)
+					go.destroying = true;
+				foreach (GameObject go in tree)
+					Array.ForEach(go.components.ToArray(), SendOnDestroy);
+				foreach (GameObject go in tree)
+				{
+					go.components.ForEach(Kill);
+					go.destroyed = true;
+				}
+				root.transform.Reparent(null, false);
+			}
+			else if (obj is Component c)
+			{
+				c.destroying = true;
+				SendOnDestroy(c);
+				c.gameObject.components.Remove(c);
+				Kill(c);
+			}
+			else
+			{
+				Resources.Forget(obj);
+				obj.destroyed = true;
+			}
+		}
 
-        public static void ClearLog()
-        {
-            m_log.Clear();
-        }
+		static void SendOnDestroy(Component c)
+		{
+			if (c is MonoBehaviour && c && c.awoken && c.gameObject.inScene)
+				Messages.Invoke(c, "OnDestroy");
+		}
 
-        /// <summary>The last URL passed to Application.OpenURL.</summary>
-        public static string openedUrl
-        {
-            get { return m_openedUrl; }
-        }
+		static void Kill(Component c)
+		{
+			if (c is MonoBehaviour b)
+				StopCoroutines(b);
+			c.destroyed = true;
+		}
 
-        /// <summary>Whether Handheld's activity indicator is shown.</summary>
-        public static bool activityIndicatorVisible
-        {
-            get { return m_activityIndicatorVisible; }
-        }
+		internal static AsyncOperation RequestSceneLoad(string scene)
+		{
+			AsyncOperation operation = new AsyncOperation();
+			m_loads.Add((scene, operation));
+			return operation;
+		}
 
-        /// <summary>Whether Application.Quit or Quit was called.</summary>
-        public static bool quitRequested
-        {
-            get { return m_quitRequested; }
-        }
-
-        public static bool isPaused
-        {
-            get { return m_paused; }
-        }
-
-        /// <summary>The live GameObjects of the scene (children included, prefab assets not).</summary>
-        public static GameObject[] sceneObjects
-        {
-            get { return m_sceneObjects.FindAll(go => !go.isDestroyed).ToArray(); }
-        }
-
-        internal static void SetOpenedUrl(string url)
-        {
-            m_openedUrl = url;
-        }
-
-        internal static void SetActivityIndicator(bool visible)
-        {
-            m_activityIndicatorVisible = visible;
-        }
-
-        internal static void RequestQuit()
-        {
-            m_quitRequested = true;
-        }
-
-        internal static void AddLog(LogType type, string message, string stackTrace)
-        {
-            if (m_log.Count >= MaxLogEntries)
-                m_log.RemoveRange(0, m_log.Count - MaxLogEntries + 1);
-            LogEntry e = new LogEntry();
-            e.type = type;
-            e.message = message;
-            m_log.Add(e);
-            if (logToConsole)
-            {
-                string prefix = type == LogType.Log ? string.Empty : "[" + type.ToString().ToLowerInvariant() + "] ";
-                Console.WriteLine(prefix + message);
-                if (type == LogType.Exception && !string.IsNullOrEmpty(stackTrace))
-                    Console.WriteLine(stackTrace);
-            }
-            Application.RaiseLog(message, stackTrace, type);
-        }
-        #endregion
-
-        #region Scene objects
-        internal static void RegisterSceneObject(GameObject go)
-        {
-            m_sceneObjects.Add(go);
-        }
-
-        static List<MonoBehaviour> Behaviours()
-        {
-            List<MonoBehaviour> list = new List<MonoBehaviour>();
-            foreach (GameObject go in m_sceneObjects.ToArray())
-            {
-                if (go.isDestroyed)
-                    continue;
-                foreach (Component c in go.components)
-                {
-                    MonoBehaviour b = c as MonoBehaviour;
-                    if (!(b is null))
-                        list.Add(b);
-                }
-            }
-            return list;
-        }
-
-        static bool IsRunnable(MonoBehaviour b)
-        {
-            return Object.IsAlive(b) && b.awoken && b.enabled && b.gameObject.activeInHierarchy;
-        }
-
-        internal static IEnumerable<Object> FindSceneObjects(Type type, bool firstOnly)
-        {
-            bool wantObjects = typeof(GameObject).IsAssignableFrom(type);
-            foreach (GameObject go in m_sceneObjects.ToArray())
-            {
-                if (go.isDestroyed || !go.activeInHierarchy)
-                    continue;
-                if (wantObjects)
-                {
-                    yield return go;
-                    continue;
-                }
-                foreach (Component c in go.components.ToArray())
-                {
-                    if (Object.IsAlive(c) && type.IsInstanceOfType(c))
-                    {
-                        yield return c;
-                        if (firstOnly)
-                            yield break;
-                    }
-                }
-            }
-        }
-
-        internal static void AwakeComponent(Component c)
-        {
-            if (c.awoken)
-                return;
-            c.awoken = true;
-            if (c is MonoBehaviour)
-                Messages.Invoke(c, "Awake");
-        }
-
-        /// <summary>Runs Awake on components of the active part of the tree that were not awoken yet.</summary>
-        internal static void AwakeTree(GameObject go)
-        {
-            if (!Object.IsAlive(go) || !go.inScene || !go.activeInHierarchy)
-                return;
-            foreach (Component c in go.components.ToArray())
-                if (Object.IsAlive(c))
-                    AwakeComponent(c);
-            foreach (Transform child in go.transform)
-                AwakeTree(child.gameObject);
-        }
-
-        internal static void StopCoroutinesInTree(GameObject go)
-        {
-            foreach (Component c in go.components)
-                if (c is MonoBehaviour)
-                    StopCoroutines((MonoBehaviour)c);
-            foreach (Transform child in go.transform)
-                StopCoroutinesInTree(child.gameObject);
-        }
-        #endregion
-
-        #region Coroutines
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            Coroutine c = new Coroutine(owner, routine);
-            m_coroutines.Add(c);
-            StepCoroutine(c);
-            return c;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine c in m_coroutines)
-                if (ReferenceEquals(c.owner, owner))
-                    c.Stop();
-        }
-
-        static void StepCoroutines()
-        {
-            foreach (Coroutine c in m_coroutines.ToArray())
-            {
-                if (c.done)
-                    continue;
-                if (!Object.IsAlive(c.owner) || !c.owner.gameObject.activeInHierarchy)
-                {
-                    c.Stop();
-                    continue;
-                }
-                StepCoroutine(c);
-            }
-            m_coroutines.RemoveAll(c => c.done);
-        }
-
-        static void StepCoroutine(Coroutine c)
-        {
-            try
-            {
-                c.Step();
-            }
-            catch (Exception e)
-            {
-                c.Stop();
-                Debug.LogException(e);
-                if (rethrowExceptions)
-                    throw;
-            }
-        }
-        #endregion
-
-        #region Destruction
-        internal static void ScheduleDestroy(Object target, float delay)
-        {
-            PendingDestroy p = new PendingDestroy();
-            p.target = target;
-            p.due = Time.time + (delay > 0f ? delay : 0f);
-            m_pendingDestroys.Add(p);
-        }
-
-        static void ProcessDestroys()
-        {
-            for (int pass = 0; pass < 100; pass++)
-            {
-                List<Object> ready = new List<Object>();
-                m_pendingDestroys.RemoveAll(p =>
-                {
-                    if (!Object.IsAlive(p.target))
-                        return true;
-                    if (p.due > Time.time)
-                        return false;
-                    ready.Add(p.target);
-                    return true;
-                });
-                if (ready.Count == 0)
-                    return;
-                foreach (Object o in ready)
-                    DestroyNow(o);
-            }
-        }
-
-        internal static void DestroyNow(Object obj)
-        {
-            if (!Object.IsAlive(obj) || obj.destroying)
-                return;
-            GameObject go = obj as GameObject;
-            if (!(go is null))
-            {
-                DestroyGameObject(go);
-                return;
-            }
-            Component c = obj as Component;
-            if (c is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not allowed.");
-                return;
-            }
-            if (!(c is null))
-            {
-                c.destroying = true;
-                if (c is MonoBehaviour && c.awoken && c.gameObject.inScene)
-                    Messages.Invoke(c, "OnDestroy");
-                if (c is MonoBehaviour)
-                    StopCoroutines((MonoBehaviour)c);
-                c.gameObject.RemoveComponent(c);
-                c.MarkDestroyed();
-                return;
-            }
-            AssetReader.Forget(obj);
-            obj.MarkDestroyed();
-        }
-
-        static void DestroyGameObject(GameObject root)
-        {
-            List<GameObject> tree = new List<GameObject>();
-            CollectTree(root, tree);
-            foreach (GameObject go in tree)
-                go.destroying = true;
-            foreach (GameObject go in tree)
-                foreach (Component c in go.components.ToArray())
-                    if (c is MonoBehaviour && Object.IsAlive(c) && c.awoken && go.inScene)
-                        Messages.Invoke(c, "OnDestroy");
-            foreach (GameObject go in tree)
-            {
-                foreach (Component c in go.components)
-                {
-                    if (c is MonoBehaviour)
-                        StopCoroutines((MonoBehaviour)c);
-                    c.MarkDestroyed();
-                }
-                go.MarkDestroyed();
-            }
-            root.transform.DetachFromParent();
-        }
-
-        static void CollectTree(GameObject go, List<GameObject> tree)
-        {
-            tree.Add(go);
-            for (int i = 0; i < go.transform.childCount; i++)
-                CollectTree(go.transform.GetChild(i).gameObject, tree);
-        }
-        #endregion
-
-        #region Scenes
-        internal static AsyncOperation RequestSceneLoad(string scene, LoadSceneMode mode)
-        {
-            PendingLoad p = new PendingLoad();
-            p.scene = scene;
-            p.mode = mode;
-            p.operation = new AsyncOperation();
-            m_pendingLoads.Add(p);
-            return p.operation;
-        }
-
-        static void ProcessSceneLoads()
-        {
-            if (m_pendingLoads.Count == 0)
-                return;
-            PendingLoad[] loads = m_pendingLoads.ToArray();
-            m_pendingLoads.Clear();
-            foreach (PendingLoad p in loads)
-            {
-                if (p.mode == LoadSceneMode.Single)
-                {
-                    foreach (GameObject go in m_sceneObjects.ToArray())
-                        if (!go.isDestroyed && go.transform.parent is null && !go.dontDestroyOnLoad)
-                            DestroyNow(go);
-                }
-                Scene scene = SceneManager.Open(p.scene, p.mode);
-                p.operation.Complete();
-                SceneManager.RaiseLoaded(scene, p.mode);
-            }
-        }
-        #endregion
-    }
+		/// <summary>Destroys the root objects not kept by DontDestroyOnLoad, then opens the scene.</summary>
+		static void ProcessSceneLoads()
+		{
+			(string scene, AsyncOperation operation)[] loads = m_loads.ToArray();
+			m_loads.Clear();
+			foreach ((string scene, AsyncOperation operation) in loads)
+			{
+				foreach (GameObject go in m_objects.ToArray())
+					if (!go.destroyed && go.transform.parent is null && !go.dontDestroyOnLoad)
+						DestroyNow(go);
+				operation.isDone = true;
+				SceneManager.Open(scene);
+			}
+		}
+		#endregion
+	}
 }

@@ -3,11 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>
-    /// Makes a non-public field serialized: copied by Instantiate and filled from Resources JSON.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
-    }
+	/// <summary>Makes a non-public field serialized: copied by Instantiate and filled from Resources JSON.</summary>
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute
+	{
+	}
 }

@@ -2,12 +2,9 @@
 
 namespace UnityEngine
 {
-    /// <summary>
-    /// Values for Screen.sleepTimeout.
-    /// </summary>
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
-    }
+	/// <summary>Values for Screen.sleepTimeout.</summary>
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1, SystemSetting = -2;
+	}
 }

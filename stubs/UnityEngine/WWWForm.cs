@@ -1,67 +1,33 @@
 // Part of the plain stand-in for the Unity engine.
 using System.Collections.Generic;
-using System.Globalization;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
 
 namespace UnityEngine
 {
-    /// <summary>
-    /// Fields and files for a POST made by WWW: url-encoded without files, multipart/form-data with them.
-    /// </summary>
-    public class WWWForm
-    {
-        #region Types
-        internal struct Field
-        {
-            public string name;
-            public string value;
-            public byte[] data;
-            public string fileName;
-            public string mimeType;
-        }
-        #endregion
+	/// <summary>Fields and files for a POST made by WWW: url-encoded without files, multipart/form-data with them.</summary>
+	public class WWWForm
+	{
+		readonly List<(string name, string value, byte[] data, string fileName, string mimeType)> m_fields = new List<(string, string, byte[], string, string)>();
 
-        #region Fields
-        readonly List<Field> m_fields = new List<Field>();
-        bool m_hasBinary;
-        #endregion
+		public void AddField(string fieldName, string value) => m_fields.Add((fieldName, value ?? "", null, null, null));
 
-        #region Methods
-        public void AddField(string fieldName, string value)
-        {
-            Field f = new Field();
-            f.name = fieldName;
-            f.value = value ?? string.Empty;
-            m_fields.Add(f);
-        }
+		/// <summary>Adds a file part; the file name defaults to the field name + ".dat", the type to application/octet-stream.</summary>
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) =>
+			m_fields.Add((fieldName, null, contents ?? new byte[0], fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream"));
 
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString(CultureInfo.InvariantCulture));
-        }
-
-        /// <summary>Adds a file part; the file name defaults to the field name + ".dat", the type to application/octet-stream.</summary>
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
-        {
-            Field f = new Field();
-            f.name = fieldName;
-            f.data = contents ?? new byte[0];
-            f.fileName = fileName ?? fieldName + ".dat";
-            f.mimeType = mimeType ?? "application/octet-stream";
-            m_fields.Add(f);
-            m_hasBinary = true;
-        }
-        #endregion
-
-        #region Properties
-        internal IReadOnlyList<Field> fields
-        {
-            get { return m_fields; }
-        }
-
-        internal bool hasBinary
-        {
-            get { return m_hasBinary; }
-        }
-        #endregion
-    }
+		internal HttpContent Content()
+		{
+			if (m_fields.TrueForAll(f => f.data == null))
+				return new FormUrlEncodedContent(m_fields.Select(f => new KeyValuePair<string, string>(f.name, f.value)));
+			MultipartFormDataContent multipart = new MultipartFormDataContent();
+			foreach (var f in m_fields)
+				if (f.data == null)
+					multipart.Add(new StringContent(f.value), f.name);
+				else
+					multipart.Add(new ByteArrayContent(f.data) { Headers = { ContentType = MediaTypeHeaderValue.Parse(f.mimeType) } }, f.name, f.fileName);
+			return multipart;
+		}
+	}
 }

@@ -2,10 +2,8 @@
 
 namespace UnityEngine.UI
 {
-    /// <summary>
-    /// Keeps the namespace UnityEngine.UI in existence; nothing of Unity's UI is used by the game.
-    /// </summary>
-    internal static class UINamespace
-    {
-    }
+	/// <summary>Keeps the namespace UnityEngine.UI in existence; nothing of Unity's UI is used by the game.</summary>
+	internal static class UINamespace
+	{
+	}
 }
