@@ -17,10 +17,14 @@ namespace UnityEngine
 		/// <summary>A writable cache folder: the temp folder's Program/cache.</summary>
 		public static string temporaryCachePath => Folder("cache");
 
-		/// <summary>There is no browser: nothing is opened.</summary>
+		/// <summary>There is no browser: the address is only kept, for the host and tests to read.</summary>
 		public static void OpenURL(string url)
 		{
+			openedUrl = url;
 		}
+
+		/// <summary>The last address OpenURL was given.</summary>
+		public static string openedUrl { get; internal set; }
 
 		static string Folder(string name) => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Program", name)).FullName;
 	}
