@@ -24,6 +24,11 @@ public static class SaleManager
         m_prices.Clear();
     }
 
+    /// <summary>
+    /// The version of the in-app item list the news data gave (0 before).
+    /// </summary>
+    internal static int iapsVersion { get { return m_iapsVersion; } }
+
     public static void SetIapsVersion(int version)
     {
         m_iapsVersion = version;
@@ -39,5 +44,18 @@ public static class SaleManager
         p.price = price;
         p.showInMM = showInMM;
         m_prices[id] = p;
+    }
+
+    /// <summary>
+    /// False when the news data gave no price for the item.
+    /// </summary>
+    internal static bool GetItemPrice(string id, out int discount, out int price, out bool showInMM)
+    {
+        ItemPrice p;
+        bool found = m_prices.TryGetValue(id, out p);
+        discount = found ? p.discount : 0;
+        price = found ? p.price : 0;
+        showInMM = found && p.showInMM;
+        return found;
     }
 }
