@@ -63,10 +63,13 @@ public class CoreTests
     {
         PlayerPreferences.Prefs p = App.prefs.GetPrefs("coreTests");
         p.SetInt(42, "answer");
-        App.prefs.Save();
+        Sound.musicVolume = 0.25f;
+        App.account.SaveSettings();
+        Assert.Equal(App.prefs.data, StoredPrefs()["preferences"]);
         p.SetInt(7, "answer");
         Assert.True(App.prefs.Load());
         Assert.Equal(42, p.GetInt("answer"));
+        Assert.Equal(0.25f, App.prefs.GetLocalPrefs("sound").GetFloat("musicVolume"));
 
         string stored = App.prefs.data;
         string damaged = stored.Substring(0, 8) + (stored[8] == 'A' ? 'B' : 'A') + stored.Substring(9);

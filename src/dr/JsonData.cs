@@ -70,7 +70,7 @@ namespace dr
 		}
 
 		/// <summary>
-		/// Reads integer and float numbers (floats are truncated).
+		/// Reads integer and float numbers (floats are rounded).
 		/// </summary>
 		public bool GetInt(string key, out int value)
 		{
