@@ -81,14 +81,16 @@ public class CoreTests
         PlayerPrefs.SetString("preferences", stored);
 
         p.SetInt(100, "answer");
-        App.prefs.Save();
+        App.account.AddMoney(new Money(5, 0));
+        App.account.Save();
         string other = App.prefs.data;
+        int cash = App.account.money.cash;
         p.SetInt(1, "answer");
-        App.prefs.Save();
-        Account account = App.account;
+        App.account.AddMoney(new Money(5, 0));
+        App.account.Save();
         Assert.True(App.Reload(other));
         Assert.Equal(100, p.GetInt("answer"));
-        Assert.NotSame(account, App.account);
+        Assert.Equal(cash, App.account.money.cash);
     }
 
     [Fact]
@@ -108,7 +110,6 @@ public class CoreTests
         }
         App.scores.SetPlayerData(new PlayerName("Ann", "Lee"));
         App.prefs.Save();
-        UnityEngine.Object.Destroy(level.gameObject);
 
         Assert.Equal(12, App.scores.GetLevelScore(level._LevelID));
         Assert.Equal(12, App.scores.GetTopScores()[level._LevelID]);
@@ -122,6 +123,7 @@ public class CoreTests
 
         App.scores.OnLevelEnd(level, new LevelStates());
         Assert.Equal(12, App.scores.GetLevelScores(level._LevelID).Length);
+        UnityEngine.Object.Destroy(level.gameObject);
     }
 
     [Fact]
@@ -229,6 +231,22 @@ public class CoreTests
     #region Rules
 
     [Fact]
+    public void GameTimeStopsWhilePausedAndRealTimeGoesOn()
+    {
+        App.PauseGame(true);
+        float game = App.gameTime;
+        float real = App.realTime;
+        m_game.RunFrames(3);
+        Assert.Equal(game, App.gameTime);
+        Assert.Equal(real + 3 * GameFixture.FRAME_TIME, App.realTime, 4);
+
+        App.PauseGame(false);
+        m_game.RunFrames(3);
+        Assert.Equal(game + 3 * GameFixture.FRAME_TIME, App.gameTime, 4);
+        Assert.Equal(GameFixture.FRAME_TIME, App.realDeltaTime, 4);
+    }
+
+    [Fact]
     public void PrefsJoinKeysAndReadNumbersAcrossTypesAfterARoundTrip()
     {
         App.prefs.GetPrefs("coreTests").SetInt(3, "a", "b");
@@ -299,7 +317,7 @@ public class CoreTests
     }
 
     [Fact]
-    public void ClockNeverFallsBehindItsLastSavedTime()
+    public void ClockNeverFallsBehindItsLastSavedTimeOffline()
     {
         PlayerPreferences.Prefs p = App.prefs.GetPrefs("time");
         DateTime lastTime = p.GetTime("lastTime");
@@ -308,9 +326,11 @@ public class CoreTests
         p.SetTime(ahead, "lastTime");
         p.SetFloat(0f, "timeDelta");
 
+        Environment.SetEnvironmentVariable("PROGRAM_WWW_REDIRECT", "http://127.0.0.1:1");
         dr.Time clock = new dr.Time();
         clock.Init();
         Assert.True(RunUntilAnswered(() => { clock.ManualUpdate(); return !clock.onTimeSynk; }));
+        Environment.SetEnvironmentVariable("PROGRAM_WWW_REDIRECT", null);
         clock.ManualUpdate();
         Assert.Equal(ahead, clock.timeUTC);
 
