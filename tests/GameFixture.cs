@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -44,12 +45,23 @@ public sealed class GameFixture
     }
 
     /// <summary>
-    /// Goes to the menu screen and runs frames until the menu shows it.
+    /// App's state, which it keeps private.
+    /// </summary>
+    public static string appState
+    {
+        get { return typeof(App).GetField("m_state", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null).ToString(); }
+    }
+
+    /// <summary>
+    /// Waits until no scene is loading (a menu screen asked for during a load is lost, as on a device), then goes to
+    /// the menu screen and runs frames until the menu shows it.
     /// </summary>
     public void ShowScreen(DR_Menu.MenuScreen screen, object param = null)
     {
+        RunUntil(() => appState == "Menu" || appState == "Intro" || appState == "Game");
         App.LoadMainMenu(screen, param);
-        RunFrames(60);
+        RunUntil(() => App.onMenu);
+        RunFrames(10);
     }
 
     /// <summary>
