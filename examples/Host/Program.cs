@@ -31,13 +31,23 @@ public static class Host
     }
 
     /// <summary>
-    /// Puts into a loaded scene what the scene holds: the menu scene holds the menu.
+    /// Puts into a loaded scene what the scene holds: the menu scene holds the menu, a location's sectors scene its
+    /// street sectors (one prepared for use).
     /// </summary>
     static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         Console.WriteLine("scene loaded: " + scene.name);
         if (scene.name == "menu")
             UnityEngine.Object.Instantiate(Resources.Load<DR_Menu>("Menu/Menu"));
+        else if (scene.name.StartsWith("scene_sectors_"))
+        {
+            GameObject sectors = new GameObject("SectorPrefabs", typeof(SectorPrefabs));
+            GameObject prepared = new GameObject("Street_Prepared", typeof(Sector_Street), typeof(SectorPrepared));
+            prepared.GetComponent<SectorPrepared>().inUse = true;
+            prepared.transform.parent = sectors.transform;
+            new GameObject("Street", typeof(Sector_Street)).transform.parent = sectors.transform;
+            new GameObject("Crossroads", typeof(Sector_Crossroads)).transform.parent = sectors.transform;
+        }
     }
 
     /// <summary>
