@@ -32,10 +32,10 @@ public class LevelDesc : dr.Level, dr.ISectorManager
 		m_lightProbeObjects.Clear();
 	}
 
-	/// <summary>Restarts the level: the objects added since the start are dropped as in ManualDestroy.</summary>
+	/// <summary>Restarts the level: the auto-destroy objects of the last run go.</summary>
 	public void Restart()
 	{
-		ManualDestroy();
+		DestroyLightProbeObjects(true);
 	}
 
 	/// <summary>Updates the current enemies by the game delta time.</summary>
@@ -45,15 +45,10 @@ public class LevelDesc : dr.Level, dr.ISectorManager
 			App.enemies.UpdateEnemies(App.gameDeltaTime);
 	}
 
-	/// <summary>Destroys the auto-destroy light probe objects and forgets all of them.</summary>
+	/// <summary>Destroys every object still registered, while they can still reach this level.</summary>
 	public void ManualDestroy()
 	{
-		foreach(KeyValuePair<GameObject, bool> pair in m_lightProbeObjects)
-		{
-			if(pair.Value && pair.Key)
-				Destroy(pair.Key);
-		}
-		m_lightProbeObjects.Clear();
+		DestroyLightProbeObjects(false);
 	}
 
 	/// <summary>The level keeps nothing that must react to an app pause.</summary>
@@ -69,6 +64,18 @@ public class LevelDesc : dr.Level, dr.ISectorManager
 	public void RemoveLightProbeObject(GameObject gameObject)
 	{
 		m_lightProbeObjects.Remove(gameObject);
+	}
+
+	void DestroyLightProbeObjects(bool autoDestroyOnly)
+	{
+		foreach(KeyValuePair<GameObject, bool> pair in new List<KeyValuePair<GameObject, bool>>(m_lightProbeObjects))
+		{
+			if(autoDestroyOnly && !pair.Value)
+				continue;
+			m_lightProbeObjects.Remove(pair.Key);
+			if(pair.Key)
+				DestroyImmediate(pair.Key);
+		}
 	}
 
 	#endregion

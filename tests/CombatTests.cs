@@ -113,7 +113,15 @@ public class CombatTests
         App.RestartCurrentGameLevel();
         m_game.RunFrames(1);
         Assert.True(decal == null);
+
+        Grenade dropped = Object.Instantiate(prefab);
+        dropped.PullPin();
+        dropped.Drop();
+        Assert.Equal(0.4f, dropped.GetComponent<Rigidbody>().velocity.z, 3);
+        EngineLoop.ClearLog();
         LeaveLevel();
+        Assert.True(dropped == null);
+        Assert.DoesNotContain(EngineLoop.log, l => l.type == LogType.Exception);
     }
 
     [Fact]

@@ -117,12 +117,11 @@ public class LevelTests
         m_game.RunFrames(1);
         Assert.Same(instance, App.currentLevel);
 
-        instance.AddLightProbeObject(decal = new GameObject("decal"), true);
         App.LoadMainMenu(DR_Menu.MenuScreen.Map);
         Assert.True(m_game.RunUntil(() => App.onMenu));
         Assert.Null(App.currentLevel);
         Assert.True(instance == null);
-        Assert.True(decal == null);
+        Assert.True(kept == null);
         Assert.DoesNotContain(EngineLoop.log, l => l.type == LogType.Exception);
         Object.Destroy(level._GeneratedLevel._StartSector);
         Object.Destroy(prefab);
