@@ -305,6 +305,25 @@ public class CombatTests
         Assert.Contains(EngineLoop.log, l => l.type == LogType.Error && l.message.Contains("mesh mismatch"));
         Assert.Equal(new[] { "hip", "spine" }, dr.SkinnedMeshBonesProvider.GetMeshBones(mesh));
 
+        Transform bone = skin.bones[0];
+        bone.position = new Vector3(0f, 1f, 0f);
+        skin.bones = new[] { bone };
+        skin.sharedMesh = new Mesh
+        {
+            vertices = new[] { new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 0.04f), new Vector3(0f, 0.04f, 0f), new Vector3(0f, 0.04f, 0.04f) },
+            triangles = new[] { 0, 1, 2, 1, 3, 2 },
+            boneWeights = new BoneWeight[4].Select(w => new BoneWeight { weight0 = 1f }).ToArray(),
+            bindposes = new[] { Matrix4x4.identity },
+        };
+        pellavel.SkinnedCollisionHelper helper = new pellavel.SkinnedCollisionHelper();
+        helper.Init(skin);
+        int triangle;
+        Vector3 point;
+        Assert.True(helper.Raycast(new Ray(new Vector3(-1f, 1.03f, 0.03f), Vector3.right), out triangle, out point));
+        Assert.Equal(3, triangle);
+        Assert.Equal(0f, (point - new Vector3(0f, 1.03f, 0.03f)).magnitude, 4);
+        Assert.False(helper.Raycast(new Ray(new Vector3(1f, 1.03f, 0.03f), Vector3.left), out triangle, out point));
+
         AnimationEventTransmitter transmitter = prefab.AddComponent<AnimationEventTransmitter>();
         AnimationEvent received = null;
         AnimationEvent sent = new AnimationEvent();

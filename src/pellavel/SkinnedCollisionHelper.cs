@@ -130,7 +130,7 @@ namespace pellavel
 
         bool TestIntersection(int[] triangles, int triangleIndex, Vector3[] vertices, Ray ray, out Vector3 point)
         {
-			const float m_epsilon = 0.01f;
+			const float m_epsilon = 0.000001f;
 			point = Vector3.zero;
 			
 			int index0 = triangles[triangleIndex];
@@ -147,8 +147,7 @@ namespace pellavel
             Vector3 p = Vector3.Cross(ray.direction, edge2);
             float det = Vector3.Dot(edge1, p);
 
-			// Rejects triangles facing away by winding, and near-parallel ones. det grows with
-			// triangle size, so very small triangles also fall under 0.01.
+			// Rejects triangles facing away by winding, and near-parallel ones.
 			if(det < m_epsilon) {
 				return false;
 			}
