@@ -161,7 +161,8 @@ public class CombatTests
         chest.parent = head.parent = zombie.transform;
         chest.position = new Vector3(3f, 1f, 0f);
         head.position = new Vector3(3f, 1.7f, 0f);
-        typeof(dr.Zombie_Animated).GetField("_Chest", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(zombie, chest);
+        FieldInfo chestField = typeof(dr.Zombie_Animated).GetField("_Chest", BindingFlags.NonPublic | BindingFlags.Instance);
+        chestField.SetValue(zombie, chest);
         SkinnedMeshRenderer skin = new GameObject("body").AddComponent<SkinnedMeshRenderer>();
         skin.transform.parent = zombie.transform;
         skin.bones = new[] { chest, head };
@@ -182,14 +183,25 @@ public class CombatTests
         Stake stake = Object.Instantiate(gun._Stake);
         stake.transform.position = new Vector3(0f, 1f, 0f);
         stake.Launch(Vector3.right, 20f, 30f);
+        TestZombie meshless = MakeZombie(new Vector3(-3f, 0f, 0f));
+        Transform meshlessChest = new GameObject("chest").transform;
+        meshlessChest.parent = meshless.transform;
+        chestField.SetValue(meshless, meshlessChest);
+        SkinnedMeshRenderer noTriangles = new GameObject("body").AddComponent<SkinnedMeshRenderer>();
+        noTriangles.transform.parent = meshless.transform;
+        noTriangles.sharedMesh = new Mesh();
+        Stake toChest = Object.Instantiate(gun._Stake);
+        toChest.transform.position = new Vector3(0f, 1f, 0f);
+        toChest.Launch(Vector3.left, 20f, 30f);
         Stake missed = Object.Instantiate(gun._Stake);
-        missed.Launch(Vector3.left, 20f, 30f);
+        missed.Launch(Vector3.up, 20f, 30f);
         float launched = dri.App.gameTime;
         Assert.True(m_game.RunUntil(() => zombie.attached != null, 10));
+        Assert.Same(meshlessChest, toChest.transform.parent);
 
         Assert.Same(stake.gameObject, zombie.attached);
         Assert.Equal(30f, zombie.damage);
-        Assert.Equal(1, App.LStates.GetKilledZombies_Weapon(dr.Enemy.EnemyType.Ordinary));
+        Assert.Equal(2, App.LStates.GetKilledZombies_Weapon(dr.Enemy.EnemyType.Ordinary));
         Assert.Same(head, stake.transform.parent);
         Vector3 stuck = stake.transform.position;
         zombie.transform.position += Vector3.forward;
