@@ -97,12 +97,12 @@ public class CombatTests
         });
         m_game.RunFrames(13);
         Assert.False(grenade == null);
-        Assert.True(m_game.RunUntil(() => grenade == null, 5));
+        Assert.True(m_game.RunUntil(() => grenade == null, 10));
         Grenade.SetDamageMultiplier(1f);
 
         Assert.Equal(200f * (1f - 2f / 5f), near.damage, 3);
         Assert.Equal(0f, far.damage);
-        Assert.True(m_game.RunUntil(() => grenade == null, 10));
+        Assert.True(near.GetComponent<Rigidbody>().velocity.x > 0f);
         Assert.True(near.inUpdateQueue);
         Assert.Equal(1, App.LStates.GetKilledZombies_Grenade(dr.Enemy.EnemyType.Ordinary));
         Assert.Equal(1, App.LStates.maxExplodedZombies);

@@ -131,7 +131,7 @@ public class LevelTests
     public void TheOptionsTutorialButtonStartsTheTutorialLevel()
     {
         ShowMenu(m_game, DR_Menu.MenuScreen.Options);
-        Assert.True(m_game.TapText("Game"), DrawRecord.Describe());
+        Assert.True(m_game.TapText("Game"));
         SceneManager.sceneLoaded += AddSectors;
         try
         {
