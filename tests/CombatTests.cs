@@ -19,7 +19,7 @@ public class CombatTests
     /// <summary>A zombie that takes every hit as a kill and keeps what it was given.</summary>
     public class TestZombie : Zombie_Animated
     {
-        public float damage;
+        public float damage, updated;
         public GameObject attached;
         public dr.IAttackTarget attacked;
 
@@ -28,6 +28,7 @@ public class CombatTests
         public override bool Hurt(float amount, Vector3 fromDirection, float impulse, bool fragmentOnDeath) { damage += amount; return true; }
         public override void AttachGameObject(GameObject go) { attached = go; }
         public override void Attack(dr.IAttackTarget target) { attacked = target; }
+        public override void ManualUpdate(float dt) { updated += dt; }
     }
 
     static TestZombie MakeZombie(Vector3 position)
@@ -235,13 +236,11 @@ public class CombatTests
         laser.UpdateSight(zombie);
         GameObject glow = Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Single(t => t.name.StartsWith("glow") && t.gameObject != prefab._TargetGlow).gameObject;
         float phase = dri.App.gameTime * 0.3f * Mathf.PI * 2f;
-        Vector3 expected = zombie.chestPosition + new Vector3(Mathf.Sin(phase) * 0.2f + 0.07f, Mathf.Sin(phase * 1.1f) * 0.2f - 0.1f, 0f);
-        Assert.Equal(0f, (glow.transform.position - expected).magnitude, 3);
+        Vector3 Wobble(float p, float shift) => zombie.chestPosition + new Vector3(Mathf.Sin(p) * 0.2f + shift, Mathf.Sin(p * 1.1f) * 0.2f - 0.1f, 0f);
+        Assert.Equal(0f, (glow.transform.position - Wobble(phase, 0.07f)).magnitude, 3);
         laser.SetHand(true);
         laser.UpdateSight(zombie);
-        phase = (phase + 3f) * 1.1f;
-        expected = zombie.chestPosition + new Vector3(Mathf.Sin(phase) * 0.2f - 0.07f, Mathf.Sin(phase * 1.1f) * 0.2f - 0.1f, 0f);
-        Assert.Equal(0f, (glow.transform.position - expected).magnitude, 3);
+        Assert.Equal(0f, (glow.transform.position - Wobble((phase + 3f) * 1.1f, -0.07f)).magnitude, 3);
 
         TestZombie hit = MakeZombie(new Vector3(0f, 0f, 3f));
         hit.GetComponent<BoxCollider>().center = Vector3.zero;
@@ -274,8 +273,6 @@ public class CombatTests
         Assert.Equal(new dr.Enemy[] { zombie }, manager.Enemies);
         Assert.False(other.inUpdateQueue);
         Assert.Same(other, zombie.attacked);
-        Object.Destroy(zombie.gameObject);
-        Object.Destroy(other.gameObject);
     }
 
     [Fact]
@@ -292,7 +289,6 @@ public class CombatTests
         Assert.IsType<StakeGun>(plain);
         Assert.Same(plain, hc);
         Assert.Null(weapon.LoadWeapon());
-        Object.Destroy(weapon.gameObject);
     }
 
     [Fact]

@@ -16,17 +16,6 @@ public class LevelTests
         m_game = game;
     }
 
-    /// <summary>An enemy that adds up the time it was updated by.</summary>
-    public class CountingEnemy : dr.Enemy
-    {
-        public float updatedTime;
-
-        public override void ManualUpdate(float dt)
-        {
-            updatedTime += dt;
-        }
-    }
-
     /// <summary>
     /// What a sectors scene holds, as the engine would load it: the sector prefabs, one prepared for use.
     /// </summary>
@@ -95,10 +84,10 @@ public class LevelTests
         Transform sectors = Object.FindObjectOfType<dr.SectorPrefabs>().transform;
         Assert.Equal(new[] { "Start", "Prepared" }, sectors.Cast<Transform>().Select(t => t.name));
 
-        CountingEnemy enemy = new GameObject("enemy").AddComponent<CountingEnemy>();
+        CombatTests.TestZombie enemy = new GameObject("enemy").AddComponent<CombatTests.TestZombie>();
         App.enemies.AddEnemy(enemy);
         m_game.RunFrames(3);
-        Assert.Equal(3 * GameFixture.FRAME_TIME, enemy.updatedTime, 3);
+        Assert.Equal(3 * GameFixture.FRAME_TIME, enemy.updated, 3);
 
         GameObject decal = new GameObject("decal");
         GameObject kept = new GameObject("kept");
