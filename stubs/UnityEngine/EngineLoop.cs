@@ -113,6 +113,7 @@ namespace UnityEngine
 
 		/// <summary>Every line logged through Debug since the last Reset (the latest 10000).</summary>
 		public static IReadOnlyList<LogEntry> log => m_log;
+		public static void ClearLog() => m_log.Clear();
 
 		internal static void AddLog(LogType type, object message, string stackTrace = null)
 		{

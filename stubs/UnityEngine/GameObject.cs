@@ -11,8 +11,10 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool active = true, inScene, dontDestroyOnLoad;
 
-		public GameObject(string name) : this(name, true)
+		public GameObject(string name, params Type[] components) : this(name, true)
 		{
+			foreach (Type t in components)
+				EngineLoop.AwakeComponent(AddComponentInternal(t));
 		}
 
 		internal GameObject(string name, bool inScene)

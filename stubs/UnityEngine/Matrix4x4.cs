@@ -9,6 +9,8 @@ namespace UnityEngine
 	{
 		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
 
+		public static Matrix4x4 identity => TR(Vector3.zero, Quaternion.identity);
+
 		/// <summary>Translation and rotation.</summary>
 		internal static Matrix4x4 TR(Vector3 p, Quaternion q)
 		{

@@ -1,5 +1,6 @@
 // Part of the plain stand-in for the Unity engine.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -53,6 +54,7 @@ namespace UnityEngine
 		/// <summary>The first active scene object of the type (never a prefab asset).</summary>
 		public static Object FindObjectOfType(Type type) => EngineLoop.FindSceneObject(type);
 		public static T FindObjectOfType<T>() where T : Object => FindObjectOfType(typeof(T)) as T;
+		public static Object[] FindObjectsOfType(Type type) => EngineLoop.sceneObjects.Select(go => type == typeof(GameObject) ? (Object)go : go.GetComponent(type)).Where(o => o).ToArray();
 
 		/// <summary>Clones a GameObject (or a component's GameObject) with children and serialized fields, then runs Awake.</summary>
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null);

@@ -10,6 +10,12 @@ namespace UnityEngine
 	{
 		Vector3 m_direction;
 
+		public Ray(Vector3 origin, Vector3 direction) : this()
+		{
+			this.origin = origin;
+			this.direction = direction;
+		}
+
 		public Vector3 origin { get; set; }
 		public Vector3 direction { get => m_direction; set => m_direction = value.normalized; }
 	}

@@ -66,5 +66,6 @@ namespace UnityEngine
 		}
 
 		public Matrix4x4 localToWorldMatrix => Matrix4x4.TR(position, rotation);
+		public Matrix4x4 worldToLocalMatrix => Matrix4x4.TR(Quaternion.Inverse(rotation) * (Vector3.zero - position), Quaternion.Inverse(rotation));
 	}
 }
