@@ -636,7 +636,7 @@ public class Screen_Map : ui.Screen
 		px = 0;
 		// With no saved position, the map starts at the offset that lines its bottom edge up with
 		// the view.
-		py = (int)(screenRect.height - midlayerRect.height);
+		py = (int)(midlayerRect.yMax * scale - screenRect.height);
 		if(settings.map.hasData)
 		{
 			Rect scrollRect = m_mapLayerScroller.scrollableRect;

@@ -67,6 +67,14 @@ namespace ui
 		}
 		#endregion
 
+		/// <summary>
+		/// Called by LayerManager when the layer goes; its picture is no longer drawn.
+		/// </summary>
+		public void Destroy()
+		{
+			m_renderer.Destroy();
+		}
+
 		public void SetScale(float scale)
 		{
 			m_renderer.scale = scale;
@@ -250,7 +258,7 @@ namespace ui
 		}
 
 		/// <summary>
-		/// Draws the visible controls (when the layer is visible) and forgets this frame's touches.
+		/// Draws the visible controls (none when the layer is hidden) and forgets this frame's touches.
 		/// </summary>
 		public void ManualUpdate()
 		{
@@ -261,8 +269,8 @@ namespace ui
 					if(c.visible)
 						c.Draw(m_renderer);
 				}
-				m_renderer.ManualUpdate();
 			}
+			m_renderer.ManualUpdate();
 			m_touches.Clear();
 		}
 		#endregion

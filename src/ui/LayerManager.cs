@@ -28,7 +28,11 @@ namespace ui
 
 		public void DestroyLayer(string name)
 		{
-			m_layers.RemoveAll(l => l.name == name);
+			foreach(Layer layer in m_layers.FindAll(l => l.name == name))
+			{
+				layer.Destroy();
+				m_layers.Remove(layer);
+			}
 		}
 
 		public Layer GetLayer(string name)
@@ -46,6 +50,8 @@ namespace ui
 
 		public void Destroy()
 		{
+			foreach(Layer layer in m_layers)
+				layer.Destroy();
 			m_layers.Clear();
 			m_captured.Clear();
 			m_events.Clear();
@@ -126,7 +132,7 @@ namespace ui
 		#endregion
 
 		/// <summary>
-		/// Draws the layers bottom first.
+		/// Redraws the layers' pictures.
 		/// </summary>
 		public void ManualUpdate()
 		{

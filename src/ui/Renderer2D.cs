@@ -5,8 +5,10 @@ using System.Linq;
 namespace ui
 {
 	/// <summary>
-	/// Collects the textures and texts drawn during a frame and draws them on ManualUpdate, lowest
-	/// order first (equal orders in the order they were added), moved by scale and offset.
+	/// Collects the textures and texts drawn since the last ManualUpdate, which turns them into the
+	/// renderer's picture: lowest order first (equal orders in the order they were added), moved by
+	/// scale and offset. The picture is drawn every frame, render layers from Layer0 up, until the
+	/// next ManualUpdate, Destroy, or the scene it was made in goes.
 	/// </summary>
 	public class Renderer2D
 	{
@@ -35,6 +37,8 @@ namespace ui
 		{
 			this.name = name;
 			this.renderLayer = renderLayer;
+			m_object = new GameObject(name);
+			s_renderers.Add(this);
 		}
 
 		public string		name;
@@ -73,22 +77,69 @@ namespace ui
 		}
 
 		/// <summary>
-		/// Draws what was collected since the last call and forgets it.
+		/// Makes what was collected since the last call the picture, and forgets it.
 		/// </summary>
 		public void ManualUpdate()
 		{
+			m_picture.Clear();
 			foreach(Item item in m_items.OrderBy(i => i.order))
 			{
-				Rect r = new Rect(item.rect.x * scale + offset.x, item.rect.y * scale + offset.y,
+				Item placed = item;
+				placed.rect = new Rect(item.rect.x * scale + offset.x, item.rect.y * scale + offset.y,
 					item.rect.width * scale, item.rect.height * scale);
-				if(item.texture)
-					Graphics.DrawTexture(r, item.texture, item.uv, 0, 0, 0, 0);
-				else if(item.text != null)
-					GUI.Label(r, item.text);
+				m_picture.Add(placed);
 			}
 			m_items.Clear();
+			if(!s_drawer)
+				s_drawer = new GameObject("@renderer2D").AddComponent<Drawer>();
+		}
+
+		/// <summary>
+		/// The picture is no longer drawn.
+		/// </summary>
+		public void Destroy()
+		{
+			s_renderers.Remove(this);
+			UnityEngine.Object.Destroy(m_object);
+		}
+
+		private static void DrawAll()
+		{
+			s_renderers.RemoveAll(r => !r.m_object);
+			foreach(Renderer2D renderer in s_renderers.OrderBy(r => r.renderLayer))
+			{
+				foreach(Item item in renderer.m_picture)
+				{
+					if(item.texture)
+						Graphics.DrawTexture(item.rect, item.texture, item.uv, 0, 0, 0, 0);
+					else if(item.text != null)
+						GUI.Label(item.rect, item.text);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Draws the pictures at the end of each frame, as the engine draws its meshes.
+		/// </summary>
+		private class Drawer : MonoBehaviour
+		{
+			void Awake()
+			{
+				DontDestroyOnLoad(gameObject);
+			}
+
+			void LateUpdate()
+			{
+				DrawAll();
+			}
 		}
 
 		private List<Item>	m_items = new List<Item>();
+		private List<Item>	m_picture = new List<Item>();
+		/// <summary>Stands for the renderer in the scene, as the engine's mesh object would.</summary>
+		private GameObject	m_object;
+
+		private static List<Renderer2D>	s_renderers = new List<Renderer2D>();
+		private static Drawer			s_drawer;
 	}
 }

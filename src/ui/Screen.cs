@@ -338,7 +338,8 @@ public class Screen : MonoBehaviour
 
 	/// <summary>
 	/// Polls m_facebookStatus after a login: true once it has finished. Success sends loggedEvent
-	/// to OnEvent; an error or a login that takes too long opens an ok dialog.
+	/// to OnEvent once the player's name and picture are in (or the wait is over); an error or a
+	/// login that takes too long opens an ok dialog.
 	/// </summary>
 	public bool ProcessFacebookLogin(Event loggedEvent)
 	{
@@ -353,6 +354,8 @@ public class Screen : MonoBehaviour
 				CreateOkDialog("Login timeout expired", "Check your internet connection");
 				break;
 			case dr.Facebook.ActionStatus.Status.Done:
+				if(!(dr.Facebook.hasPlayer && dr.Facebook.player.gotPicture) && waitTime < Constants.waitLoginTime)
+					return false;
 				OnEvent(loggedEvent);
 				break;
 			case dr.Facebook.ActionStatus.Status.Error:
