@@ -32,9 +32,28 @@ public class MenuTests
         if (App.account.newDailyBonus)
             App.account.TakeDailyBonus();
         App.LoadMainMenu(screen, param);
+        Settle();
         Assert.True(m_game.RunUntil(() => Find<T>() != null && Find<T>().displayed && Find<DR_Menu>() != null), SceneManager.GetActiveScene().name + " " + DrawRecord.Describe());
         m_game.RunFrames(2);
         return Find<T>();
+    }
+
+    /// <summary>
+    /// The condition, after a moment for the requests the game has made (they are answered in real time).
+    /// </summary>
+    static bool Wait(Func<bool> condition)
+    {
+        System.Threading.Thread.Sleep(5);
+        return condition();
+    }
+
+    /// <summary>
+    /// Runs frames until the clock sync that a start or resume makes is over (the menu waits for it).
+    /// </summary>
+    void Settle()
+    {
+        Assert.True(m_game.RunUntil(() => Wait(() => !dri.App.onTimeSynk), 400));
+        m_game.RunFrames(2);
     }
 
     static bool Drawn(string text)
@@ -289,8 +308,8 @@ public class MenuTests
         Assert.False(Drawn("You got a reward!"));
         EngineLoop.Pause(true);
         EngineLoop.Pause(false);
-        m_game.RunFrames(2);
-        Assert.True(Drawn("You got a reward!"), RewardManager.followTwitterState + DrawRecord.Describe());
+        Settle();
+        Assert.True(Drawn("You got a reward!"));
         Assert.Equal(cash + 1000, App.account.money.cash);
 
         Assert.True(m_game.TapText("OK"));
@@ -298,7 +317,7 @@ public class MenuTests
         Assert.True(m_game.TapText("Twitter"));
         EngineLoop.Pause(true);
         EngineLoop.Pause(false);
-        m_game.RunFrames(2);
+        Settle();
         Assert.False(Drawn("You got a reward!"));
         Assert.Equal(cash + 1000, App.account.money.cash);
     }
@@ -311,7 +330,7 @@ public class MenuTests
         {
             Menu<Screen_Options>(MenuScreen.Options);
             Assert.True(m_game.TapText("Login"));
-            Assert.True(m_game.RunUntil(() => Drawn("Ann Lee"), 300), dr.Facebook.connected + " " + dr.Facebook.hasPlayer + DrawRecord.Describe());
+            Assert.True(m_game.RunUntil(() => Wait(() => Drawn("Ann Lee")), 400), DrawRecord.Describe());
             Assert.False(Drawn("Login"));
             Assert.True(Drawn("Invite"));
         }
