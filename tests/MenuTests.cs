@@ -197,6 +197,12 @@ public class MenuTests
 
             TapTexture("MapIcon_3");
             Assert.True(m_game.RunUntil(() => Find<Screen_LevelSurvival>() != null, 5));
+
+            CloseWindows(Menu<Screen_Map>(MenuScreen.Map));
+            TapTexture("MapIcon_1");
+            Assert.True(m_game.TapText("Play"));
+            Assert.True(m_game.RunUntil(() => SceneManager.GetActiveScene().name == "scene_sectors_loc1"));
+            m_game.RunFrames(30);
         }
     }
 
