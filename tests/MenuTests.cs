@@ -282,6 +282,7 @@ public class MenuTests
         Rect slider = Place(options._MusicVolume._Position, options._MusicVolume._Background);
         m_game.Tap(slider.x + slider.width / 4, slider.center.y);
         Assert.Equal(0.25f, dr.Sound.musicVolume, 2);
+        dr.Sound.soundEnabled = sound;
 
         Assert.True(m_game.TapText("Game"));
         bool swipe = App.account.settings.swipeToTurn;
