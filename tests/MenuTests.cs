@@ -290,9 +290,9 @@ public class MenuTests
         Assert.Equal(!swipe, App.account.settings.swipeToTurn);
 
         Assert.True(m_game.TapText("Privacy"));
-        Assert.Equal(Constants.privacyUrl, EngineLoop.openedUrl);
+        Assert.Equal(Constants.privacyUrl, Application.openedUrl);
         Assert.True(m_game.TapText("Support"));
-        Assert.Equal(Constants.supportUrl, EngineLoop.openedUrl);
+        Assert.Equal(Constants.supportUrl, Application.openedUrl);
 
         Level(0).state = LevelState.State.Completed;
         Assert.True(m_game.TapText("Reset progress"));
@@ -310,7 +310,7 @@ public class MenuTests
         int cash = App.account.money.cash;
 
         Assert.True(m_game.TapText("Twitter"));
-        Assert.Equal(Constants.galreNex_TwitterUrl, EngineLoop.openedUrl);
+        Assert.Equal(Constants.galreNex_TwitterUrl, Application.openedUrl);
         m_game.RunFrames(2);
         Assert.False(Drawn("You got a reward!"));
         EngineLoop.Pause(true);
