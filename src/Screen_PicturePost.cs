@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Posts a picture made of widgets with a message. Back returns to returnScreen with
-/// returnScreenParams.
+/// Posts a picture made of widgets with a message, through the native share or the social network.
+/// Back, and the dialog after a share, return to returnScreen with returnScreenParams.
 /// </summary>
 public class Screen_PicturePost : ui.Screen
 {
@@ -30,10 +30,15 @@ public class Screen_PicturePost : ui.Screen
 	public ui.Image.InspectorParams2		_Background;
 	public ui.StaticText.InspectorParams	_Message;
 	public ui.TextButton.InspectorParams2	_ButtonShare;
+	public ui.TextButton.InspectorParams2	_ButtonShareFacebook;
 	public ui.TextButton.InspectorParams2	_ButtonBack;
+	public int								_PictureWidth = 512;
+	public int								_PictureHeight = 512;
 
 	private Params		m_params = null;
 	private ui.Layer	m_layer = null;
+	private dr.ShareProcessor m_shareProcessor = new dr.ShareProcessor();
+	private bool		m_sharing = false;
 
 	protected override bool OnBackButton()
 	{
@@ -61,7 +66,77 @@ public class Screen_PicturePost : ui.Screen
 		if(message != null)
 			message.SetText(m_params.message);
 		m_layer.CreateButton(_ButtonShare, new ui.Event("share_picturePostScreen"));
+		m_layer.CreateButton(_ButtonShareFacebook, new ui.Event("shareFacebook_picturePostScreen"));
 		m_layer.CreateButton(_ButtonBack, new ui.Event(m_params.returnScreen, m_params.returnScreenParams));
+	}
+
+	public override void OnEvent(ui.Event e)
+	{
+		switch(e.name)
+		{
+			case "share_picturePostScreen":
+				Share(false);
+				break;
+			case "shareFacebook_picturePostScreen":
+				Share(true);
+				break;
+			default:
+				base.OnEvent(e);
+				break;
+		}
+	}
+
+	/// <summary>
+	/// Runs the share and reports its result once it arrives.
+	/// </summary>
+	public override void ManualUpdate()
+	{
+		base.ManualUpdate();
+
+		m_shareProcessor.ManuaUpdate();
+		dr.ShareProcessor.Event e = m_shareProcessor.PopEvent();
+		if(e == null)
+			return;
+
+		m_sharing = false;
+		DestroyWaitWindow();
+		ui.Event back = new ui.Event(m_params.returnScreen, m_params.returnScreenParams);
+		switch(e.state)
+		{
+			case dr.ShareProcessor.State.PostDone:
+				if(dr.RewardManager.shareState == dr.RewardManager.RewardState.Given)
+					CreateOkDialog("Shared!", e.message, back);
+				else
+				{
+					dr.RewardManager.shareState = dr.RewardManager.RewardState.Given;
+					CreateRewardCashDialog(back);
+				}
+				break;
+			case dr.ShareProcessor.State.Canceled:
+				break;
+			default:
+				CreateOkDialog("Sharing failed", e.message);
+				break;
+		}
+	}
+
+	/// <summary>
+	/// Hands a picture of the post's size with the message to the share.
+	/// </summary>
+	private void Share(bool socialNetwork)
+	{
+		if(m_sharing)
+			return;
+
+		Texture2D picture = new Texture2D(_PictureWidth, _PictureHeight);
+		if(socialNetwork)
+			m_sharing = m_shareProcessor.FacebookShare(m_params.message, picture);
+		else
+		{
+			m_sharing = m_shareProcessor.ShareImage(m_params.message, picture.EncodeToPNG(), dr.Constants.deadRouteUrl_Site);
+			Destroy(picture);
+		}
+		CreateWaitWindow();
 	}
 
 	public override void ManualDestroy()

@@ -417,6 +417,7 @@ namespace dr
 					else
 					{
 						Error("picture post error: " + ((data != null) ? data : string.Empty));
+						status.SetStatus(ActionStatus.Status.Error);
 						status.SetError("error");
 					}
 				});

@@ -116,7 +116,10 @@ public class Screen : MonoBehaviour
 					m_watching = pellavel.ads.AdManager.ShowRewardedVideo(m_watchReward);
 				break;
 			case c_invite:
-				dr.Facebook.InviteFriends();
+				if(dr.Facebook.connected)
+					dr.Facebook.InviteFriends();
+				else
+					Url.Open(Constants.inviteFriends_emailURL);
 				RewardManager.inviteState = RewardManager.RewardState.Given;
 				if(m_inviteCloseEvent != null)
 					OnEvent(m_inviteCloseEvent);
@@ -276,7 +279,10 @@ public class Screen : MonoBehaviour
 		m_windowLayer.CreateButton(_DialogButtonNo, new Event(closeEventName, false));
 	}
 
-	/// <summary>Invite sends the social network's invite and fires closeEvent, as does closing.</summary>
+	/// <summary>
+	/// Invite sends the social network's invite, or opens the e-mail invite while not logged in, pays the
+	/// invite reward and fires closeEvent, as does closing.
+	/// </summary>
 	public void CreateInviteFriendsWindow(Event closeEvent)
 	{
 		if(!CreateWindowLayer("Invite your friends", "and get a reward"))
