@@ -54,6 +54,7 @@ public class SocialTests
             dr.Facebook.ActionStatus status = dr.Facebook.Login();
             Assert.True(Await(() => status.status == dr.Facebook.ActionStatus.Status.Done));
         }
+        Assert.True(Await(() => dr.Facebook.allDataReceived && dr.Facebook.hasFriendList));
     }
 
     static bool Logged(string text)
