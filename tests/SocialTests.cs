@@ -210,24 +210,23 @@ public class SocialTests
     [Fact]
     public void RankAchievementAndPlatformScreensReachThePlatform()
     {
-        Screen_MissionComplete.Params mission = new Screen_MissionComplete.Params();
-        mission.missionState = App.account.mission;
-        int rank = mission.missionState.rank;
-        ShowMenu(m_game, DR_Menu.MenuScreen.MissionComplete, mission);
-
-        SocialPlatform platform = Platform();
-        Assert.True(platform.authenticated);
-        string error = "none";
-        platform.LoadAchievements(new[] { "rank_" + rank }, (found, e) => error = found.Length == 1 ? e : "missing");
-        Assert.Null(error);
-
         ShowMenu(m_game, DR_Menu.MenuScreen.Options);
+        SocialPlatform platform = Platform();
         int achievements = platform.achievementsUIShown, leaderboards = platform.leaderboardUIShown;
         Screen_Options options = UnityEngine.Object.FindObjectOfType<Screen_Options>();
         options.OnEvent(new ui.Event("show_game_center_achievements"));
         options.OnEvent(new ui.Event("show_game_center_leaderboards"));
         Assert.Equal(achievements + 1, platform.achievementsUIShown);
         Assert.Equal(leaderboards + 1, platform.leaderboardUIShown);
+
+        Screen_MissionComplete.Params mission = new Screen_MissionComplete.Params();
+        mission.missionState = App.account.mission;
+        int rank = mission.missionState.rank;
+        ShowMenu(m_game, DR_Menu.MenuScreen.MissionComplete, mission);
+        Assert.True(platform.authenticated);
+        string error = "none";
+        platform.LoadAchievements(new[] { "rank_" + rank }, (found, e) => error = found.Length == 1 ? e : "missing");
+        Assert.Null(error);
     }
 
     [Fact]
