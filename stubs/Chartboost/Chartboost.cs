@@ -5,8 +5,9 @@ using System.Collections.Generic;
 namespace ChartboostSDK
 {
 	/// <summary>
-	/// The SDK's object and static entry points. Caching an ad makes it available at once; showing one
-	/// fires the SDK's events at once, in the order the SDK would, and uses up the cached ad.
+	/// The SDK's object and static entry points. Caching an ad makes it available at once; showing one uses up
+	/// the cached ad and fires the SDK's events in the order the SDK would: a rewarded video's at once, an
+	/// interstitial's dismissal on the object's next frame.
 	/// </summary>
 	public class Chartboost : UnityEngine.MonoBehaviour
 	{
@@ -43,13 +44,14 @@ namespace ChartboostSDK
 			return m_interstitials.Contains(Key(location));
 		}
 
-		/// <summary>Shows the location's interstitial: uses up the cached one and fires didDismissInterstitial at once.</summary>
+		/// <summary>
+		/// Shows the location's interstitial: uses up the cached one; didDismissInterstitial fires on the SDK object's
+		/// next frame, after the call has returned, as the SDK's does.
+		/// </summary>
 		public static void showInterstitial(CBLocation location)
 		{
 			m_interstitials.Remove(Key(location));
-
-			if (didDismissInterstitial != null)
-				didDismissInterstitial(location);
+			m_shownInterstitials.Add(location);
 		}
 		#endregion
 
@@ -95,6 +97,24 @@ namespace ChartboostSDK
 		}
 		#endregion
 
+		#region object
+		/// <summary>The SDK object stays across scene loads.</summary>
+		private void Awake()
+		{
+			DontDestroyOnLoad(gameObject);
+		}
+
+		/// <summary>Closes the interstitials shown since the last frame.</summary>
+		private void Update()
+		{
+			List<CBLocation> shown = new List<CBLocation>(m_shownInterstitials);
+			m_shownInterstitials.Clear();
+			foreach (CBLocation location in shown)
+				if (didDismissInterstitial != null)
+					didDismissInterstitial(location);
+		}
+		#endregion
+
 		#region helpers
 		private static string Key(CBLocation location)
 		{
@@ -107,6 +127,7 @@ namespace ChartboostSDK
 
 		private static readonly HashSet<string> m_interstitials = new HashSet<string>();
 		private static readonly HashSet<string> m_rewardedVideos = new HashSet<string>();
+		private static readonly List<CBLocation> m_shownInterstitials = new List<CBLocation>();
 		#endregion
 	}
 }
