@@ -159,6 +159,7 @@ public class SocialTests
 
         Assert.Equal(shares + 1, NativeShare.shareCount);
         Assert.Equal("Try to survive!", NativeShare.lastBody);
+        Assert.True(System.IO.File.Exists(NativeShare.lastFilePath));
         Assert.Equal(RewardManager.RewardState.Given, RewardManager.shareState);
         Assert.Equal(cash + (paid ? 0 : 1000), App.account.money.cash);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<Screen_Options>());
@@ -177,6 +178,7 @@ public class SocialTests
 
         Assert.Equal(cash + (paid ? 0 : 1000), App.account.money.cash);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<Screen_MissionComplete>());
+        Assert.Null(UnityEngine.Object.FindObjectOfType<Screen_PicturePost>());
     }
 
     [Fact]
