@@ -182,7 +182,7 @@ public class MenuTests
         {
             ResetMapSettings();
             CloseWindows(Menu<Screen_Map>(MenuScreen.Map));
-            m_game.RunFrames(60);
+            Assert.True(m_game.RunUntil(() => DrawRecord.items.Any(i => i.texture == "MapIcon_1")));
 
             TapTexture("MapIcon_1");
             Assert.NotNull(Find<Window_Level>());
@@ -327,20 +327,6 @@ public class MenuTests
         Settle();
         Assert.False(Drawn("You got a reward!"));
         Assert.Equal(cash + 1000, App.account.money.cash);
-    }
-
-    [Fact]
-    public void OptionsFacebookLoginComesBackWithThePlayerName()
-    {
-        using (new LocalServer((request, response) =>
-            LocalServer.Send(response, request.Url.PathAndQuery.Contains("friends") ? "{\"data\":[]}" : "{\"id\":\"7\",\"first_name\":\"Ann\",\"last_name\":\"Lee\"}")))
-        {
-            Menu<Screen_Options>(MenuScreen.Options);
-            Assert.True(m_game.TapText("Login"));
-            Assert.True(m_game.RunUntil(() => Wait(() => Drawn("Ann Lee")), 400), DrawRecord.Describe());
-            Assert.False(Drawn("Login"));
-            Assert.True(Drawn("Invite"));
-        }
     }
 
     [Fact]

@@ -114,8 +114,7 @@ public class SocialTests
         Assert.Equal("Ann Lee", App.scores.playerName.fullName);
         Assert.Equal("facebook", GameServer_Azure.authProvider);
         Assert.NotNull(dr.Facebook.player.picture);
-        ShowMenu(m_game, DR_Menu.MenuScreen.Options);
-        Assert.Contains(DrawRecord.items, i => i.text == "Ann Lee");
+        Assert.True(m_game.RunUntil(() => DrawRecord.items.Any(i => i.text == "Ann Lee") && !DrawRecord.items.Any(i => i.text == "Login")));
     }
 
     [Fact]
@@ -206,7 +205,7 @@ public class SocialTests
         FB.LogOut();
         Assert.True(m_game.TapText("Invite"));
         Assert.True(m_game.TapText("Yes"));
-        Assert.Equal(Constants.inviteFriends_emailURL, EngineLoop.openedUrl);
+        Assert.Equal(Constants.inviteFriends_emailURL, Application.openedUrl);
     }
 
     [Fact]
