@@ -80,7 +80,7 @@ namespace dr
 
 		#region Creation and saving
 
-		/// <summary>Reads the account from the "account" prefs; a new account starts in the initial state.</summary>
+		/// <summary>Reads the account from the "account" prefs (a new account starts in the initial state) and raises a due daily bonus.</summary>
 		public Account()
 		{
 			m_prefs = App.prefs.GetPrefs("account");
@@ -97,6 +97,7 @@ namespace dr
 				Load();
 			else
 				SetInitialProgress();
+			UpdateDailyBonus();
 		}
 
 		/// <summary>Writes the progress (all but the settings) to the prefs and saves them.</summary>
@@ -118,7 +119,6 @@ namespace dr
 			m_prefs.SetTime(m_specialLevelTime, "specialLevel", "time");
 			m_prefs.SetString(m_offerShownID, "offer", "shownID");
 			m_prefs.SetTime(m_offerEndTime, "offer", "endTime");
-			m_prefs.SetBool(m_rateUsShown, "rateUsShown");
 			m_prefs.SetString(JsonConvert.SerializeObject(m_purchases), "purchases");
 			App.prefs.Save();
 		}
@@ -207,7 +207,7 @@ namespace dr
 		public TimeSpan nextDailyBonusTimeLeft { get { return App.timeUTC.Date.AddDays(1) - App.timeUTC; } }
 
 		/// <summary>Index in _DailyBonuses of the bonus TakeDailyBonus pays: days in a row taken, 0 after a gap.</summary>
-		public int dailyBonusDay
+		int dailyBonusDay
 		{
 			get { return m_dailyBonusTime.Date == App.timeUTC.Date.AddDays(-1) ? m_dailyBonusDay + 1 : 0; }
 		}
@@ -297,46 +297,6 @@ namespace dr
 				state.state = LevelState.State.Played;
 		}
 
-		/// <summary>
-		/// Records a played level and saves. Won: the level is Completed, the level before it
-		/// CompletedClosed, an Open level after it New. Lost: a level not yet won is Dead. A special
-		/// level starts its timer, a battery level uses a battery, a won daily challenge counts for today.
-		/// </summary>
-		public void OnLevelEnd(LevelDesc level, bool complete)
-		{
-			LevelState state = GetLevelState(level.prefabUID);
-			if(state != null)
-			{
-				int i = m_levels.IndexOf(state);
-				if(complete)
-				{
-					if(state.state != LevelState.State.CompletedClosed)
-						state.state = LevelState.State.Completed;
-					if(i > 0 && m_levels[i - 1].state == LevelState.State.Completed)
-						m_levels[i - 1].state = LevelState.State.CompletedClosed;
-					if(i + 1 < m_levels.Count && m_levels[i + 1].state == LevelState.State.Open)
-						m_levels[i + 1].state = LevelState.State.New;
-				}
-				else if(state.state != LevelState.State.Completed && state.state != LevelState.State.CompletedClosed)
-					state.state = LevelState.State.Dead;
-			}
-
-			LevelProgress progress = LevelProgressHelper.GetProgress(level);
-			if(complete)
-			{
-				m_lastCompleteLevelID = level._LevelID;
-				if(LevelProgressHelper.IsDailyChallenge(progress))
-					m_dailyChallengeTime = App.timeUTC;
-			}
-			if(level.special)
-				m_specialLevelTime = App.timeUTC.AddHours(App.globalParams._SpecialLevelHours);
-			if(LevelProgressHelper.IsBattery(progress) && m_batteries > 0)
-				--m_batteries;
-
-			m_mission.complete = IsMissionComplete(m_mission.mission);
-			Save();
-		}
-
 		/// <summary>Pays the complete mission's reward and moves to the next mission and rank.</summary>
 		public void CompleteMission()
 		{
@@ -378,8 +338,8 @@ namespace dr
 		/// <summary>Time left of the offer timer.</summary>
 		public TimeSpan currentOfferTime { get { return TimeLeft(m_offerEndTime); } }
 
-		/// <summary>Asks the player to rate the game once a level has been completed, until SetRateUsShown.</summary>
-		public bool promptRateUs { get { return !m_rateUsShown && !string.IsNullOrEmpty(m_lastCompleteLevelID); } }
+		/// <summary>Asks the player to rate the game once a level has been completed.</summary>
+		public bool promptRateUs { get { return !string.IsNullOrEmpty(m_lastCompleteLevelID); } }
 
 		/// <summary>Starts the offer timer: the current offer's _TimerHours from now.</summary>
 		public void StartCurrentOfferTimer()
@@ -394,11 +354,6 @@ namespace dr
 			ShopItemBase offer = currentOffer;
 			if(offer)
 				m_offerShownID = offer.inApp_productID;
-		}
-
-		public void SetRateUsShown()
-		{
-			m_rateUsShown = true;
 		}
 
 		/// <summary>Records a bought (or restored) store product.</summary>
@@ -456,7 +411,6 @@ namespace dr
 			m_specialLevelTime = DateTime.MinValue;
 			m_offerShownID = string.Empty;
 			m_offerEndTime = DateTime.MinValue;
-			m_rateUsShown = false;
 			CreateLevels(false);
 			m_mission = CreateMission(0, false);
 		}
@@ -474,7 +428,6 @@ namespace dr
 			m_specialLevelTime = m_prefs.GetTime("specialLevel", "time");
 			m_offerShownID = m_prefs.GetString("offer", "shownID");
 			m_offerEndTime = m_prefs.GetTime("offer", "endTime");
-			m_rateUsShown = m_prefs.GetBool("rateUsShown");
 			CreateLevels(true);
 			m_mission = CreateMission(m_prefs.GetInt("mission", "rank"), m_prefs.GetBool("mission", "shown"));
 		}
@@ -542,7 +495,6 @@ namespace dr
 		GameObject m_currentSpecialLevel;
 		string m_offerShownID;
 		DateTime m_offerEndTime;
-		bool m_rateUsShown;
 		List<string> m_purchases = new List<string>();
 
 		#endregion

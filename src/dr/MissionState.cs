@@ -17,7 +17,7 @@ namespace dr
 		public int rank { get { return m_rank; } }
 		/// <summary>The mission to do, or null when every mission is done.</summary>
 		public Mission mission { get { return m_mission; } }
-		public bool complete { get { return m_complete; } internal set { m_complete = value; } }
+		public bool complete { get { return m_complete; } }
 		public bool missionCompleteShown { get { return m_missionCompleteShown; } }
 
 		public void SetMissionCompleteShown()
