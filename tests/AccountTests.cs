@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using dr;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -58,7 +59,7 @@ public class AccountTests
         {
             EngineLoop.Pause(true);
             EngineLoop.Pause(false);
-            Assert.True(m_game.RunUntil(() => { System.Threading.Thread.Sleep(10); return App.hasServerTime; }));
+            Assert.True(m_game.RunUntil(() => { Thread.Sleep(5); return App.hasServerTime; }, 6000));
         }
         Assert.InRange(App.timeUTC - DateTime.UtcNow - ahead, TimeSpan.FromMinutes(-2), TimeSpan.FromMinutes(2));
     }
@@ -73,10 +74,11 @@ public class AccountTests
     }
 
     /// <summary>
-    /// Runs until the game has finished loading a scene, off the menu.
+    /// Runs until the clock's request is answered (the menu waits for it) and the game has finished loading a scene.
     /// </summary>
     void Settle()
     {
+        Assert.True(m_game.RunUntil(() => { Thread.Sleep(5); return !DR_APP.onTimeSynk; }, 6000));
         if (App.onMenu)
             return;
         Assert.True(m_game.RunUntil(() => SceneManager.GetActiveScene().name is not ("boot" or "empty")));
@@ -313,6 +315,47 @@ public class AccountTests
             App.InApp.TestSetProducts();
             Restart(p => p.SetString("[]", "purchases"));
         }
+    }
+
+    #endregion
+
+    #region Rules
+
+    [Fact]
+    public void TheDailyBonusGrowsWithDaysInARowAndStartsAgainAfterAGap()
+    {
+        DateTime now = App.timeUTC;
+        foreach ((int day, int daysAgo, int paid) in new[] { (0, 1, 200), (2, 1, 300), (1, 2, 100) })
+        {
+            Restart(p => { p.SetInt(day, "dailyBonus", "day"); p.SetTime(now.AddDays(-daysAgo), "dailyBonus", "time"); });
+            int cash = App.account.money.cash;
+            App.account.TakeDailyBonus();
+            Assert.Equal(cash + paid, App.account.money.cash);
+            Assert.False(App.account.newDailyBonus);
+        }
+    }
+
+    [Fact]
+    public void SurvivalLevelsScoreTheirKillsAndEarnCups()
+    {
+        LevelDesc survival = App.globalParams.GetLevel("3").GetComponent<LevelDesc>();
+        LevelDesc normal = App.globalParams.GetLevel("2").GetComponent<LevelDesc>();
+        LevelStates states = new LevelStates();
+        for (int i = 0; i < 30; ++i)
+        {
+            states.AddKilledZombie_Weapon(Enemy.EnemyType.Ordinary);
+            states.AddKilledZombie_Grenade(Enemy.EnemyType.Fat);
+        }
+
+        App.scores.OnLevelEnd(normal, states);
+        App.scores.OnLevelEnd(survival, states);
+
+        Assert.Equal(-1, App.scores.GetLevelScore("2"));
+        Assert.Contains(60, App.scores.GetLevelScores("3"));
+        LevelProgress progress = LevelProgressHelper.GetProgress(survival);
+        Assert.True(LevelProgressHelper.IsSurvival(progress));
+        Assert.False(LevelProgressHelper.GetProgress(normal));
+        Assert.Equal(new[] { -1, 0, 1, 2 }, new[] { 49, 50, 199, 200 }.Select(score => LevelProgressHelper.GetCupNumber(progress, score)));
     }
 
     #endregion
