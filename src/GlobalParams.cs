@@ -29,8 +29,6 @@ public class GlobalParams : MonoBehaviour
 	public GameObject[]			_Levels;
 	/// <summary>Special level prefabs; one a day, in turn.</summary>
 	public GameObject[]			_SpecialLevels;
-	/// <summary>Hours after playing the special level before it is ready again.</summary>
-	public int					_SpecialLevelHours = 24;
 	/// <summary>Missions in rank order: mission i is done at rank i.</summary>
 	public dr.Mission[]			_Missions;
 

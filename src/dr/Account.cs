@@ -26,8 +26,8 @@ namespace dr
 		#region Nested types
 
 		/// <summary>
-		/// A level on the map. Open: shown, not playable yet; New: just opened; Dead: lost;
-		/// Completed: won; CompletedClosed: won and the level after it won too.
+		/// A level on the map. Open: shown, not playable yet; New: just opened; Played: opened and
+		/// seen; Dead: lost; Completed: won; CompletedClosed: won and the level after it won too.
 		/// </summary>
 		public class LevelState
 		{
@@ -247,7 +247,7 @@ namespace dr
 		/// <summary>The special level of the day, or null when there are none.</summary>
 		public GameObject currentSpecialLevel { get { return m_currentSpecialLevel; } }
 
-		/// <summary>Ready when _SpecialLevelHours have passed since a special level was played.</summary>
+		/// <summary>Ready once the saved special level time has passed.</summary>
 		public bool isSpecialLevelReady { get { return App.timeUTC >= m_specialLevelTime; } }
 
 		public TimeSpan nextSpecialLevelTimeLeft { get { return TimeLeft(m_specialLevelTime); } }

@@ -10,7 +10,6 @@ namespace dr
 	{
 		public class Tournament
 		{
-			public string	id;
 			/// <summary>The tournament's level prefab, or null when the global params lack it.</summary>
 			public GameObject level;
 			/// <summary>Set when the player joins the tournament.</summary>
@@ -53,7 +52,6 @@ namespace dr
 				if(info != null)
 				{
 					m_current = new Tournament();
-					m_current.id = info.id;
 					m_current.level = App.globalParams.GetLevel(info.levelId);
 				}
 			}
