@@ -233,7 +233,7 @@ public class AccountTests
         int cash = App.account.money.cash;
 
         Show(DR_Menu.MenuScreen.Map);
-        Assert.True(Find<Screen_MissionComplete>(), SceneManager.GetActiveScene().name + DrawRecord.Describe());
+        Assert.NotNull(Find<Screen_MissionComplete>());
         Assert.Null(Find<Screen_Map>());
         Assert.Equal(1, App.account.mission.rank);
         Assert.False(App.account.mission.complete);
@@ -267,7 +267,7 @@ public class AccountTests
 
         TakeBonus();
         ShowMap();
-        Assert.True(m_game.RunUntil(() => DrawRecord.items.Count(i => i.texture == "Level") == 3), DrawRecord.Describe());
+        Assert.True(m_game.RunUntil(() => DrawRecord.items.Count(i => i.texture == "Level") == 3));
         TapLevel(1);
         Assert.Null(Find<Window_Level>());
         TapLevel(0);
