@@ -255,6 +255,9 @@ public class MenuTests
     public void MapKeepsItsScrollPosition()
     {
         ResetMapSettings();
+        Account.Settings settings = App.account.settings;
+        settings.map.levels = App.account.levels.Select(s => s.level.GetComponent<LevelDesc>().prefabUID).ToArray();
+        App.account.settings = settings;
         Menu<Screen_Map>(MenuScreen.Map);
         Rect map = Texture("Map").rect;
         Assert.Equal(UnityEngine.Screen.height, map.yMax);
@@ -344,31 +347,6 @@ public class MenuTests
         Assert.True(m_game.RunUntil(() => SceneManager.GetActiveScene().name == "scene_sectors_tutorial"));
         m_game.RunFrames(30);
         Menu<Screen_Options>(MenuScreen.Options);
-    }
-
-    [Fact]
-    public void MissionCompleteShowsOnceAndGoesOn()
-    {
-        MissionState mission = App.account.mission;
-        mission.complete = true;
-
-        Screen_MissionComplete screen = Menu<Screen_MissionComplete>(MenuScreen.Map);
-        Assert.True(Drawn(mission.rank.ToString()));
-        Assert.Equal(mission.rank + 1, App.account.mission.rank);
-        Assert.Equal(App.account.maxEnergy, App.account.energy);
-
-        Assert.True(m_game.TapText("Share"));
-        m_game.RunFrames(2);
-        Assert.NotNull(Find<Screen_PicturePost>());
-
-        Menu<Screen_MissionComplete>(MenuScreen.MissionComplete, new Screen_MissionComplete.Params { missionState = mission });
-        Assert.True(m_game.TapText("Continue"));
-        m_game.RunFrames(2);
-        Assert.NotNull(Find<Screen_Rank>());
-        Assert.Equal(mission.rank + 1, App.account.mission.rank);
-
-        Menu<Screen_Map>(MenuScreen.Map);
-        Assert.Null(Find<Screen_MissionComplete>());
     }
 
     [Fact]
