@@ -33,6 +33,7 @@ public class CoreTests
     [Fact]
     public void BootInitialisesTheCoreAndPauseSavesAndResyncsTheClock()
     {
+        Assert.True(m_game.RunUntil(() => App.account != null && !GameFixture.appState.Contains("Logo")));
         Assert.Equal("2.2.0", App.bundleVersion);
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, App.prefs.versionDeviceID);
         Assert.NotNull(App.globalParams);
@@ -216,6 +217,9 @@ public class CoreTests
 
         Assert.True(m_game.RunUntil(() => App.onMenu || SceneManager.GetActiveScene().name == "intro"));
         m_game.RunFrames(5);
+        App.account.UpdateDailyBonus();
+        if (App.account.newDailyBonus)
+            App.account.TakeDailyBonus();
         m_game.ShowScreen(DR_Menu.MenuScreen.Options);
         Assert.Contains(FB.appEvents, e => e.logEvent == "menu_Options");
 

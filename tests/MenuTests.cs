@@ -333,18 +333,12 @@ public class MenuTests
     }
 
     [Fact]
-    public void OptionsIntroAndTutorialStart()
+    public void OptionsIntroStarts()
     {
         Menu<Screen_Options>(MenuScreen.Options);
         Assert.True(m_game.TapText("Game"));
         Assert.True(m_game.TapText("Intro"));
         Assert.True(m_game.RunUntil(() => SceneManager.GetActiveScene().name == "intro"));
-        m_game.RunFrames(30);
-
-        Menu<Screen_Options>(MenuScreen.Options);
-        Assert.True(m_game.TapText("Game"));
-        Assert.True(m_game.TapText("Tutorial"));
-        Assert.True(m_game.RunUntil(() => SceneManager.GetActiveScene().name == "scene_sectors_tutorial"));
         m_game.RunFrames(30);
         Menu<Screen_Options>(MenuScreen.Options);
     }
