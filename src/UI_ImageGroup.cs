@@ -7,16 +7,4 @@ using UnityEngine;
 public class UI_ImageGroup
 {
 	public ui.Image.InspectorParams2[]	_Images;
-
-	/// <summary>
-	/// Adds the images to the layer.
-	/// </summary>
-	public void Create(ui.Layer layer)
-	{
-		if(_Images == null)
-			return;
-
-		foreach(ui.Image.InspectorParams2 image in _Images)
-			layer.CreateImage(image);
-	}
 }

@@ -48,11 +48,6 @@ namespace ui
 		{
 			get { return m_touches; }
 		}
-
-		public List<Control> controls
-		{
-			get { return m_controls; }
-		}
 		#endregion
 
 		#region Events
@@ -91,17 +86,6 @@ namespace ui
 			control.layer = this;
 			m_controls.Add(control);
 			return control;
-		}
-
-		public void Remove(Control control)
-		{
-			m_controls.Remove(control);
-		}
-
-		public void Clear()
-		{
-			m_controls.Clear();
-			m_captured.Clear();
 		}
 
 		public Image CreateImage(Image.InspectorParams2 p)

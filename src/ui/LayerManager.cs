@@ -35,19 +35,6 @@ namespace ui
 			}
 		}
 
-		public Layer GetLayer(string name)
-		{
-			return m_layers.Find(l => l.name == name);
-		}
-
-		/// <summary>
-		/// Bottom first.
-		/// </summary>
-		public List<Layer> layers
-		{
-			get { return m_layers; }
-		}
-
 		public void Destroy()
 		{
 			foreach(Layer layer in m_layers)

@@ -49,11 +49,6 @@ namespace ui
 		public float		scale = 1.0f;
 		public Vector2		offset;
 
-		public void DrawTexture(Rect rect, Texture texture, int order)
-		{
-			DrawTexture(rect, texture, new Rect(0, 0, 1, 1), order);
-		}
-
 		/// <summary>
 		/// uv is the source rect inside the texture in 0..1 units.
 		/// </summary>

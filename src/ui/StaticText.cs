@@ -26,11 +26,6 @@ namespace ui
 			m_text = p._Text;
 		}
 
-		public string text
-		{
-			get { return m_text; }
-		}
-
 		public void SetText(string text)
 		{
 			m_text = text;

@@ -24,11 +24,6 @@ namespace ui
 			order = p._Position._Order;
 		}
 
-		public bool selected
-		{
-			get { return m_selected; }
-		}
-
 		public void SetSelected(bool selected)
 		{
 			m_selected = selected;

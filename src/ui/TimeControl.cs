@@ -25,11 +25,6 @@ namespace ui
 			order = p._Pos._Order;
 		}
 
-		public TimeSpan timeLeft
-		{
-			get { return m_timeLeft; }
-		}
-
 		public void SetTime(TimeSpan time)
 		{
 			m_endTime = Time.realtimeSinceStartup + (float)time.TotalSeconds;
@@ -39,8 +34,8 @@ namespace ui
 		public void ManualUpdate()
 		{
 			float left = Mathf.Max(0.0f, m_endTime - Time.realtimeSinceStartup);
-			m_timeLeft = TimeSpan.FromSeconds(Mathf.Ceil(left));
-			m_text = string.Format("{0}:{1:00}:{2:00}", (int)m_timeLeft.TotalHours, m_timeLeft.Minutes, m_timeLeft.Seconds);
+			TimeSpan timeLeft = TimeSpan.FromSeconds(Mathf.Ceil(left));
+			m_text = string.Format("{0}:{1:00}:{2:00}", (int)timeLeft.TotalHours, timeLeft.Minutes, timeLeft.Seconds);
 		}
 
 		public override void Draw(Renderer2D renderer)
@@ -49,7 +44,6 @@ namespace ui
 		}
 
 		private float		m_endTime;
-		private TimeSpan	m_timeLeft;
 		private string		m_text;
 	}
 }
