@@ -27,8 +27,6 @@ public class Screen_DailyBonus : ui.Screen
 			m_params = new Params();
 
 		m_layer = createLayer("dailyBonus_screen", ui.Renderer2D.RenderLayer.Layer0);
-		if(m_layer == null)
-			return;
 
 		m_layer.CreateImage(_Background);
 		m_layer.CreateText(_Title);
@@ -37,11 +35,7 @@ public class Screen_DailyBonus : ui.Screen
 
 	public override void ManualDestroy()
 	{
-		if(m_layer != null)
-		{
-			m_destroyLayer(m_layer.name);
-			m_layer = null;
-		}
+		DestroyOwnLayer(ref m_layer);
 		base.ManualDestroy();
 	}
 

@@ -20,9 +20,6 @@ public class Screen_LevelSurvival : ui.Screen
 
 	protected override bool OnBackButton()
 	{
-		if(m_layer == null)
-			return false;
-
 		m_layer.FireEvent(new ui.Event("screen_map"));
 		return true;
 	}
@@ -35,8 +32,6 @@ public class Screen_LevelSurvival : ui.Screen
 		m_level = p != null ? p.level : null;
 
 		m_layer = createLayer("levelSurvival_screen", ui.Renderer2D.RenderLayer.Layer0);
-		if(m_layer == null)
-			return;
 
 		m_layer.CreateImage(_Background);
 		ui.StaticText title = m_layer.CreateText(_Title);
@@ -49,11 +44,7 @@ public class Screen_LevelSurvival : ui.Screen
 
 	public override void ManualDestroy()
 	{
-		if(m_layer != null)
-		{
-			m_destroyLayer(m_layer.name);
-			m_layer = null;
-		}
+		DestroyOwnLayer(ref m_layer);
 		base.ManualDestroy();
 	}
 

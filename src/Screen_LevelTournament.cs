@@ -20,9 +20,6 @@ public class Screen_LevelTournament : ui.Screen
 
 	protected override bool OnBackButton()
 	{
-		if(m_layer == null)
-			return false;
-
 		m_layer.FireEvent(new ui.Event("screen_map"));
 		return true;
 	}
@@ -36,8 +33,6 @@ public class Screen_LevelTournament : ui.Screen
 			m_level = p.tournament.level.GetComponent<LevelDesc>();
 
 		m_layer = createLayer("levelTournament_screen", ui.Renderer2D.RenderLayer.Layer0);
-		if(m_layer == null)
-			return;
 
 		m_layer.CreateImage(_Background);
 		m_layer.CreateText(_Title);
@@ -48,11 +43,7 @@ public class Screen_LevelTournament : ui.Screen
 
 	public override void ManualDestroy()
 	{
-		if(m_layer != null)
-		{
-			m_destroyLayer(m_layer.name);
-			m_layer = null;
-		}
+		DestroyOwnLayer(ref m_layer);
 		base.ManualDestroy();
 	}
 

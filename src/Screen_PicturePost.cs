@@ -42,9 +42,6 @@ public class Screen_PicturePost : ui.Screen
 
 	protected override bool OnBackButton()
 	{
-		if(m_layer == null)
-			return false;
-
 		m_layer.FireEvent(new ui.Event(m_params.returnScreen, m_params.returnScreenParams));
 		return true;
 	}
@@ -58,8 +55,6 @@ public class Screen_PicturePost : ui.Screen
 			m_params = new Params();
 
 		m_layer = createLayer("picturePost_screen", ui.Renderer2D.RenderLayer.Layer0);
-		if(m_layer == null)
-			return;
 
 		m_layer.CreateImage(_Background);
 		ui.StaticText message = m_layer.CreateText(_Message);
@@ -141,11 +136,7 @@ public class Screen_PicturePost : ui.Screen
 
 	public override void ManualDestroy()
 	{
-		if(m_layer != null)
-		{
-			m_destroyLayer(m_layer.name);
-			m_layer = null;
-		}
+		DestroyOwnLayer(ref m_layer);
 		base.ManualDestroy();
 	}
 }

@@ -20,9 +20,6 @@ public class Screen_Rank : ui.Screen
 
 	protected override bool OnBackButton()
 	{
-		if(m_layer == null)
-			return false;
-
 		m_layer.FireEvent(new ui.Event("screen_map"));
 		return true;
 	}
@@ -32,8 +29,6 @@ public class Screen_Rank : ui.Screen
 		base.Init(createLayer, destroyLayer, param);
 
 		m_layer = createLayer("rank_screen", ui.Renderer2D.RenderLayer.Layer0);
-		if(m_layer == null)
-			return;
 
 		Params p = param as Params;
 		m_layer.CreateImage(_Background);
@@ -46,11 +41,7 @@ public class Screen_Rank : ui.Screen
 
 	public override void ManualDestroy()
 	{
-		if(m_layer != null)
-		{
-			m_destroyLayer(m_layer.name);
-			m_layer = null;
-		}
+		DestroyOwnLayer(ref m_layer);
 		base.ManualDestroy();
 	}
 }

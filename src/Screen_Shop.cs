@@ -20,9 +20,6 @@ public class Screen_Shop : ui.Screen
 
 	protected override bool OnBackButton()
 	{
-		if(m_layer == null)
-			return false;
-
 		m_layer.FireEvent(m_closeEvent);
 		return true;
 	}
@@ -33,8 +30,6 @@ public class Screen_Shop : ui.Screen
 
 		m_closeEvent = new ui.Event(param is Params ? "close_shop" : "screen_map");
 		m_layer = createLayer("shop_screen", ui.Renderer2D.RenderLayer.Layer1);
-		if(m_layer == null)
-			return;
 
 		m_layer.CreateImage(_Background);
 		m_layer.CreateText(_Title);
@@ -43,11 +38,7 @@ public class Screen_Shop : ui.Screen
 
 	public override void ManualDestroy()
 	{
-		if(m_layer != null)
-		{
-			m_destroyLayer(m_layer.name);
-			m_layer = null;
-		}
+		DestroyOwnLayer(ref m_layer);
 		base.ManualDestroy();
 	}
 }

@@ -23,9 +23,6 @@ public class Screen_Social : ui.Screen
 
 	protected override bool OnBackButton()
 	{
-		if(m_layer == null)
-			return false;
-
 		m_layer.FireEvent(new ui.Event("screen_map"));
 		return true;
 	}
@@ -35,8 +32,6 @@ public class Screen_Social : ui.Screen
 		base.Init(createLayer, destroyLayer, param);
 
 		m_layer = createLayer("social_screen", ui.Renderer2D.RenderLayer.Layer0);
-		if(m_layer == null)
-			return;
 
 		m_layer.CreateImage(_Background);
 		m_layer.CreateText(_Title);
@@ -45,11 +40,7 @@ public class Screen_Social : ui.Screen
 
 	public override void ManualDestroy()
 	{
-		if(m_layer != null)
-		{
-			m_destroyLayer(m_layer.name);
-			m_layer = null;
-		}
+		DestroyOwnLayer(ref m_layer);
 		base.ManualDestroy();
 	}
 }

@@ -19,8 +19,6 @@ public class Window_Level : ui.Screen
 
 		m_level = level;
 		m_layer = createLayer("level_window", ui.Renderer2D.RenderLayer.Layer2);
-		if(m_layer == null)
-			return;
 
 		m_layer.CreateImage(_Background);
 		ui.StaticText title = m_layer.CreateText(_Title);
@@ -32,11 +30,7 @@ public class Window_Level : ui.Screen
 
 	public override void ManualDestroy()
 	{
-		if(m_layer != null)
-		{
-			m_destroyLayer(m_layer.name);
-			m_layer = null;
-		}
+		DestroyOwnLayer(ref m_layer);
 		base.ManualDestroy();
 	}
 

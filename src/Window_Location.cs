@@ -34,8 +34,6 @@ public class Window_Location : ui.Screen
 		base.Init(createLayer, destroyLayer, null);
 
 		m_layer = createLayer("location_window", ui.Renderer2D.RenderLayer.Layer2);
-		if(m_layer == null)
-			return;
 
 		m_layer.CreateImage(_Background);
 		m_layer.CreateText(_Title);
@@ -48,11 +46,7 @@ public class Window_Location : ui.Screen
 
 	public override void ManualDestroy()
 	{
-		if(m_layer != null)
-		{
-			m_destroyLayer(m_layer.name);
-			m_layer = null;
-		}
+		DestroyOwnLayer(ref m_layer);
 		base.ManualDestroy();
 	}
 }

@@ -21,8 +21,6 @@ public class Window_SpecialOffer : ui.Screen
 		base.Init(createLayer, destroyLayer, offer);
 
 		m_layer = createLayer("specialOffer_window", ui.Renderer2D.RenderLayer.Layer2);
-		if(m_layer == null)
-			return;
 
 		m_layer.CreateImage(_Background);
 		m_layer.CreateText(_Title);
@@ -33,9 +31,6 @@ public class Window_SpecialOffer : ui.Screen
 	public void Init(SpecialOfferShopItem offer, TimeSpan timeLeft, CreateLayer createLayer, DestroyLayer destroyLayer)
 	{
 		Init(offer, createLayer, destroyLayer);
-		if(m_layer == null)
-			return;
-
 		ui.StaticText time = m_layer.CreateText(_Time);
 		if(time != null)
 			time.SetText(string.Format("{0:00}:{1:00}:{2:00}", (int)timeLeft.TotalHours, timeLeft.Minutes, timeLeft.Seconds));
@@ -43,11 +38,7 @@ public class Window_SpecialOffer : ui.Screen
 
 	public override void ManualDestroy()
 	{
-		if(m_layer != null)
-		{
-			m_destroyLayer(m_layer.name);
-			m_layer = null;
-		}
+		DestroyOwnLayer(ref m_layer);
 		base.ManualDestroy();
 	}
 }

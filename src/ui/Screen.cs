@@ -412,6 +412,14 @@ public class Screen : MonoBehaviour
 		foreach(StaticText.InspectorParams text in texts)
 			layer.CreateText(text);
 	}
+
+	/// <summary>Destroys layer through the menu and clears the reference.</summary>
+	protected void DestroyOwnLayer(ref Layer layer)
+	{
+		if(layer != null)
+			m_destroyLayer(layer.name);
+		layer = null;
+	}
 	#endregion
 
 	#region private
@@ -467,13 +475,6 @@ public class Screen : MonoBehaviour
 		if(text != null)
 			text.SetText(text2);
 		return layer;
-	}
-
-	private void DestroyOwnLayer(ref Layer layer)
-	{
-		if(layer != null && m_destroyLayer != null)
-			m_destroyLayer(layer.name);
-		layer = null;
 	}
 	#endregion
 }
