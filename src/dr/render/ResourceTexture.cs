@@ -3,7 +3,7 @@ using UnityEngine;
 namespace dr.render
 {
 	/// <summary>
-	/// A big texture asset (e.g. the map) with its size in pixels. Without a texture a blank
+	/// A texture asset (the map; base of the GUI styles) with its size. Without a texture a blank
 	/// placeholder named after the asset is drawn.
 	/// </summary>
 	public class ResourceTexture : MonoBehaviour
