@@ -60,25 +60,10 @@ namespace ui
 		}
 
 		/// <summary>
-		/// Places a design-space rect inside parent (pixels). Size and offset are multiplied by the
-		/// scale factors; x = anchor of the parent + rect.x * sx - pivot of the control, y the same way.
-		/// SizeScale.Default: sx = sy = screenHeight / 768.
-		/// SizeScale.Min: sx = sy = the smaller of screenWidth / 1024 and screenHeight / 768.
-		/// SizeScale.Max: sx = sy = the larger of the two.
-		/// SizeScale.Proportional: sx = screenWidth / 1024, sy = screenHeight / 768 (stretched).
-		/// SizeScale.NoScale: sx = sy = 1.
-		/// The align name is anchor_pivot; the anchor is a point of the parent, the pivot the point of
-		/// the control that lands there; a name without suffix uses the same point for both.
-		/// HAlign.Left: parent's left edge, control's left edge.
-		/// HAlign.Right: parent's right edge, control's right edge (offsets to the left are negative).
-		/// HAlign.Center_C / Center_L / Center_R: parent's centre, control's centre / left / right edge.
-		/// HAlign.Left_C / Left_R: parent's left edge, control's centre / right edge.
-		/// HAlign.Right_L / Right_C: parent's right edge, control's left edge / centre.
-		/// VAlign.Top: parent's top edge, control's top edge (y grows downwards).
-		/// VAlign.Bottom: parent's bottom edge, control's bottom edge (offsets upwards are negative).
-		/// VAlign.Center_C / Center_T / Center_B: parent's centre, control's centre / top / bottom edge.
-		/// VAlign.Top_C / Top_B: parent's top edge, control's centre / bottom edge.
-		/// VAlign.Bottom_T / Bottom_C: parent's bottom edge, control's top edge / centre.
+		/// Places a design-space rect inside parent (pixels); size and offset are scaled by GetScale.
+		/// An align name is anchor_pivot: the point of the parent and the point of the control that
+		/// lands on it (Center_L: the parent's centre, the control's left edge); a name without suffix
+		/// uses the same point for both. Right and Bottom offsets point inwards when negative.
 		/// </summary>
 		public static Rect CalcRect(Rect rect, HAlign hAlign, VAlign vAlign, SizeScale scale, Rect parent)
 		{
@@ -90,7 +75,8 @@ namespace ui
 			float width = rect.width * sx;
 			float x = parent.x + parent.width * anchor + rect.x * sx - width * pivot;
 
-			GetAlign(vAlign, out anchor, out pivot);
+			// VAlign lists its values in HAlign's order, top for left.
+			GetAlign((HAlign)vAlign, out anchor, out pivot);
 			float height = rect.height * sy;
 			float y = parent.y + parent.height * anchor + rect.y * sy - height * pivot;
 
@@ -105,6 +91,10 @@ namespace ui
 			return CalcRect(new Rect(pos._X, pos._Y, width, height), pos._HAlign, pos._VAlign, pos._Scale, parent);
 		}
 
+		/// <summary>
+		/// Default: both screenHeight / 768. Min, Max: both the smaller, the larger of screenWidth / 1024
+		/// and screenHeight / 768. Proportional: each its own (stretched). NoScale: 1.
+		/// </summary>
 		public static void GetScale(SizeScale scale, out float sx, out float sy)
 		{
 			float wx = m_screenWidth / designWidth;
@@ -131,22 +121,6 @@ namespace ui
 				case HAlign.Left_R:		anchor = 0.0f; pivot = 1.0f; break;
 				case HAlign.Right_L:	anchor = 1.0f; pivot = 0.0f; break;
 				case HAlign.Right_C:	anchor = 1.0f; pivot = 0.5f; break;
-				default:				anchor = 0.0f; pivot = 0.0f; break;
-			}
-		}
-
-		private static void GetAlign(VAlign align, out float anchor, out float pivot)
-		{
-			switch(align)
-			{
-				case VAlign.Bottom:		anchor = 1.0f; pivot = 1.0f; break;
-				case VAlign.Center_C:	anchor = 0.5f; pivot = 0.5f; break;
-				case VAlign.Center_T:	anchor = 0.5f; pivot = 0.0f; break;
-				case VAlign.Center_B:	anchor = 0.5f; pivot = 1.0f; break;
-				case VAlign.Top_C:		anchor = 0.0f; pivot = 0.5f; break;
-				case VAlign.Top_B:		anchor = 0.0f; pivot = 1.0f; break;
-				case VAlign.Bottom_T:	anchor = 1.0f; pivot = 0.0f; break;
-				case VAlign.Bottom_C:	anchor = 1.0f; pivot = 0.5f; break;
 				default:				anchor = 0.0f; pivot = 0.0f; break;
 			}
 		}
