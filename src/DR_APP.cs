@@ -78,8 +78,6 @@ public class DR_APP : MonoBehaviour
         m_globalParams = Resources.Load<GlobalParams>("Core/GlobalParams");
         m_account = new Account();
         m_social = new Social(new SocialPlatform());
-
-        m_initialized = true;
     }
 
     /// <summary>
@@ -158,7 +156,7 @@ public class DR_APP : MonoBehaviour
     /// </summary>
     public static void OnApplicationPause(bool pause)
     {
-        if (!m_initialized)
+        if (m_time == null)
             return;
 
         if (pause)
@@ -170,7 +168,7 @@ public class DR_APP : MonoBehaviour
 
     public static void OnApplicationQuit()
     {
-        if (!m_initialized)
+        if (m_time == null)
             return;
 
         prefs.Save();
@@ -202,7 +200,6 @@ public class DR_APP : MonoBehaviour
 
     #region Private Data
 
-    static bool m_initialized = false;
     static string m_bundleVersion = "none";
 
     static GlobalParams m_globalParams = null;
