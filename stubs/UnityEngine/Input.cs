@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 		public static int touchCount => touchList.Count;
 		public static Touch GetTouch(int index) => touchList[index];
-		public static Touch[] touches => touchList.ToArray();
 		public static Vector3 mousePosition => Vector3.zero;
 		public static bool GetMouseButton(int button) => false;
 		public static bool GetMouseButtonDown(int button) => false;

@@ -33,7 +33,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> m_cache = new Dictionary<string, Object>();
 		static readonly Dictionary<(Type, string), (Type, Action<object, object>)> m_members = new Dictionary<(Type, string), (Type, Action<object, object>)>();
 
-		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
 		public static Object Load(string path, Type systemTypeInstance)

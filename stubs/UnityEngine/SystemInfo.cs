@@ -1,6 +1,5 @@
 // Part of the plain stand-in for the Unity engine.
 using System;
-using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -14,7 +13,5 @@ namespace UnityEngine
 			Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName))).ToLowerInvariant();
 		public static string deviceName => Environment.MachineName;
 		public static string deviceModel => "PC";
-		public static string operatingSystem => RuntimeInformation.OSDescription;
-		public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20);
 	}
 }

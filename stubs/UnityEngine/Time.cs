@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup => unscaledTime;
-		public static float timeSinceLevelLoad => time;
 		public static int frameCount { get; private set; }
 		public static float timeScale { get => m_timeScale; set => m_timeScale = Math.Max(value, 0f); }
 

@@ -44,8 +44,6 @@ namespace UnityEngine
 		}
 
 		public Transform root => m_parent is null ? this : m_parent.root;
-		public int childCount => m_children.Count;
-		public Transform GetChild(int index) => m_children[index];
 
 		/// <summary>Enumerates the direct children (a copy of the list, so they may be changed meanwhile).</summary>
 		public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
