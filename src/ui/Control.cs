@@ -40,7 +40,7 @@ namespace ui
 
 		protected void Fire(Event e)
 		{
-			if(layer != null && e != null)
+			if(e != null)
 				layer.FireEvent(e);
 		}
 

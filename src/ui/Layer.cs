@@ -81,7 +81,7 @@ namespace ui
 		}
 
 		#region Controls
-		public T Add<T>(T control) where T : Control
+		private T Add<T>(T control) where T : Control
 		{
 			control.layer = this;
 			m_controls.Add(control);
