@@ -9,10 +9,6 @@ namespace ui
 	/// </summary>
 	public class LayerManager
 	{
-		public LayerManager()
-		{
-		}
-
 		#region Layers
 		public Layer CreateLayer(string name, Renderer2D.RenderLayer renderLayer)
 		{

@@ -9,10 +9,6 @@ namespace ui
 	/// </summary>
 	public class LayerScroller
 	{
-		public LayerScroller()
-		{
-		}
-
 		/// <summary>
 		/// layerRect and viewRect are in layer units (unscaled).
 		/// </summary>
@@ -48,9 +44,6 @@ namespace ui
 
 		public void ManualUpdate()
 		{
-			if(m_layer == null)
-				return;
-
 			foreach(Touch t in m_layer.touches)
 			{
 				Vector2 p = new Vector2(t.x, t.y);
@@ -88,8 +81,7 @@ namespace ui
 		{
 			m_position.x = Mathf.Clamp(position.x, m_scrollableRect.xMin, m_scrollableRect.xMax);
 			m_position.y = Mathf.Clamp(position.y, m_scrollableRect.yMin, m_scrollableRect.yMax);
-			if(m_layer != null)
-				m_layer.offset = new Vector2(m_view.x - m_position.x, m_view.y - m_position.y);
+			m_layer.offset = new Vector2(m_view.x - m_position.x, m_view.y - m_position.y);
 		}
 
 		private Layer	m_layer;
