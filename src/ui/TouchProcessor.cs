@@ -9,10 +9,6 @@ namespace ui
 	/// </summary>
 	public class TouchProcessor
 	{
-		public TouchProcessor()
-		{
-		}
-
 		public List<Touch> touches
 		{
 			get { return m_touches; }
