@@ -32,13 +32,12 @@ namespace ui
 		/// </summary>
 		public int currentFrame
 		{
-			get { return m_currentFrame; }
+			get { return m_params._FrameTime > 0 ? (int)(m_time / m_params._FrameTime) : 0; }
 		}
 
 		public void ManualUpdate(float deltaTime)
 		{
 			m_time += deltaTime;
-			m_currentFrame = m_params._FrameTime > 0 ? (int)(m_time / m_params._FrameTime) : 0;
 		}
 
 		public override void Draw(Renderer2D renderer)
@@ -47,13 +46,12 @@ namespace ui
 			if(frames == null || frames.Length == 0)
 				return;
 
-			int frame = m_params._Loop ? m_currentFrame % frames.Length : m_currentFrame;
+			int frame = m_params._Loop ? currentFrame % frames.Length : currentFrame;
 			if(frame < frames.Length)
 				DrawStyle(renderer, frames[frame], rect);
 		}
 
 		private InspectorParams	m_params;
 		private float			m_time;
-		private int				m_currentFrame;
 	}
 }
