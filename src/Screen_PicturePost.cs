@@ -36,13 +36,14 @@ public class Screen_PicturePost : ui.Screen
 	public int								_PictureHeight = 512;
 
 	private Params		m_params = null;
+	private ui.Event	m_backEvent = null;
 	private ui.Layer	m_layer = null;
 	private dr.ShareProcessor m_shareProcessor = new dr.ShareProcessor();
 	private bool		m_sharing = false;
 
 	protected override bool OnBackButton()
 	{
-		m_layer.FireEvent(new ui.Event(m_params.returnScreen, m_params.returnScreenParams));
+		m_layer.FireEvent(m_backEvent);
 		return true;
 	}
 
@@ -53,6 +54,7 @@ public class Screen_PicturePost : ui.Screen
 		m_params = param as Params;
 		if(m_params == null)
 			m_params = new Params();
+		m_backEvent = new ui.Event(m_params.returnScreen, m_params.returnScreenParams);
 
 		m_layer = createLayer("picturePost_screen", ui.Renderer2D.RenderLayer.Layer0);
 
@@ -62,7 +64,7 @@ public class Screen_PicturePost : ui.Screen
 			message.SetText(m_params.message);
 		m_layer.CreateButton(_ButtonShare, new ui.Event("share_picturePostScreen"));
 		m_layer.CreateButton(_ButtonShareFacebook, new ui.Event("shareFacebook_picturePostScreen"));
-		m_layer.CreateButton(_ButtonBack, new ui.Event(m_params.returnScreen, m_params.returnScreenParams));
+		m_layer.CreateButton(_ButtonBack, m_backEvent);
 	}
 
 	public override void OnEvent(ui.Event e)
@@ -95,16 +97,15 @@ public class Screen_PicturePost : ui.Screen
 
 		m_sharing = false;
 		DestroyWaitWindow();
-		ui.Event back = new ui.Event(m_params.returnScreen, m_params.returnScreenParams);
 		switch(e.state)
 		{
 			case dr.ShareProcessor.State.PostDone:
 				if(dr.RewardManager.shareState == dr.RewardManager.RewardState.Given)
-					CreateOkDialog("Shared!", e.message, back);
+					CreateOkDialog("Shared!", e.message, m_backEvent);
 				else
 				{
 					dr.RewardManager.shareState = dr.RewardManager.RewardState.Given;
-					CreateRewardCashDialog(back);
+					CreateRewardCashDialog(m_backEvent);
 				}
 				break;
 			case dr.ShareProcessor.State.Canceled:
