@@ -48,11 +48,6 @@ namespace ui
 		{
 			get { return m_touches; }
 		}
-
-		public List<Control> controls
-		{
-			get { return m_controls; }
-		}
 		#endregion
 
 		#region Events
@@ -86,22 +81,11 @@ namespace ui
 		}
 
 		#region Controls
-		public T Add<T>(T control) where T : Control
+		private T Add<T>(T control) where T : Control
 		{
 			control.layer = this;
 			m_controls.Add(control);
 			return control;
-		}
-
-		public void Remove(Control control)
-		{
-			m_controls.Remove(control);
-		}
-
-		public void Clear()
-		{
-			m_controls.Clear();
-			m_captured.Clear();
 		}
 
 		public Image CreateImage(Image.InspectorParams2 p)

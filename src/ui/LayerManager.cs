@@ -9,10 +9,6 @@ namespace ui
 	/// </summary>
 	public class LayerManager
 	{
-		public LayerManager()
-		{
-		}
-
 		#region Layers
 		public Layer CreateLayer(string name, Renderer2D.RenderLayer renderLayer)
 		{
@@ -33,19 +29,6 @@ namespace ui
 				layer.Destroy();
 				m_layers.Remove(layer);
 			}
-		}
-
-		public Layer GetLayer(string name)
-		{
-			return m_layers.Find(l => l.name == name);
-		}
-
-		/// <summary>
-		/// Bottom first.
-		/// </summary>
-		public List<Layer> layers
-		{
-			get { return m_layers; }
 		}
 
 		public void Destroy()
