@@ -19,7 +19,7 @@ public class AdsTests
     [Fact]
     public void InterstitialsFollowTheRules()
     {
-        SocialTests.ShowMenu(m_game, DR_Menu.MenuScreen.Options);
+        m_game.ShowScreenPastBonus(DR_Menu.MenuScreen.Options);
         Assert.True(m_game.TapText("Game"));
         m_game.RunFrames(2);
         Assert.DoesNotContain(DrawRecord.items, i => i.text == "More games");
@@ -49,7 +49,7 @@ public class AdsTests
     [Fact]
     public void WatchForRewardPaysOnce()
     {
-        SocialTests.ShowMenu(m_game, DR_Menu.MenuScreen.Map);
+        m_game.ShowScreenPastBonus(DR_Menu.MenuScreen.Map);
         Screen_Map map = Object.FindObjectOfType<Screen_Map>();
         Assert.True(Widget_WatchForRewardButton.IsAvailable());
         Assert.Equal("coins", Widget_WatchForRewardButton.rewardType);

@@ -42,7 +42,7 @@ public class CoreTests
         Assert.Same(App.opponents, dri.App.opponents);
         Assert.Empty(EngineLoop.log.Where(l => l.type == LogType.Error || l.type == LogType.Exception).Select(l => l.message));
 
-        Assert.True(RunUntilAnswered(() => !App.onTimeSynk));
+        Assert.True(m_game.RunUntilAnswered(() => !App.onTimeSynk));
         App.prefs.SaveAsNewVersion();
         App.prefs.GetPrefs("coreTests").SetInt(App.prefs.GetPrefs("coreTests").GetInt("pauses") + 1, "pauses");
         string before = App.prefs.data;
@@ -56,7 +56,7 @@ public class CoreTests
         EngineLoop.Pause(false);
         Assert.Equal(sent, GameServer_Azure.gameDataSendCount);
         Assert.True(App.onTimeSynk);
-        Assert.True(RunUntilAnswered(() => !App.onTimeSynk));
+        Assert.True(m_game.RunUntilAnswered(() => !App.onTimeSynk));
     }
 
     [Fact]
@@ -215,12 +215,7 @@ public class CoreTests
         StatSystem.SendCheckedInstall();
         Assert.Single(FB.appEvents, e => e.logEvent == "install");
 
-        Assert.True(m_game.RunUntil(() => App.onMenu || SceneManager.GetActiveScene().name == "intro"));
-        m_game.RunFrames(5);
-        App.account.UpdateDailyBonus();
-        if (App.account.newDailyBonus)
-            App.account.TakeDailyBonus();
-        m_game.ShowScreen(DR_Menu.MenuScreen.Options);
+        m_game.ShowScreenPastBonus(DR_Menu.MenuScreen.Options);
         Assert.Contains(FB.appEvents, e => e.logEvent == "menu_Options");
 
         EventPropertyCollection properties = new EventPropertyCollection();
@@ -333,7 +328,7 @@ public class CoreTests
         Environment.SetEnvironmentVariable("PROGRAM_WWW_REDIRECT", "http://127.0.0.1:1");
         dr.Time clock = new dr.Time();
         clock.Init();
-        Assert.True(RunUntilAnswered(() => { clock.ManualUpdate(); return !clock.onTimeSynk; }));
+        Assert.True(m_game.RunUntilAnswered(() => { clock.ManualUpdate(); return !clock.onTimeSynk; }));
         Environment.SetEnvironmentVariable("PROGRAM_WWW_REDIRECT", null);
         clock.ManualUpdate();
         Assert.Equal(ahead, clock.timeUTC);
@@ -358,21 +353,7 @@ public class CoreTests
     {
         EngineLoop.Pause(true);
         EngineLoop.Pause(false);
-        Assert.True(RunUntilAnswered(() => !App.onTimeSynk));
-    }
-
-    /// <summary>
-    /// Runs frames while a request to the local server is on its way, for at most five seconds.
-    /// </summary>
-    bool RunUntilAnswered(Func<bool> condition)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(5);
-        while (!condition() && DateTime.UtcNow < end)
-        {
-            m_game.RunFrames(1);
-            Thread.Sleep(5);
-        }
-        return condition();
+        Assert.True(m_game.RunUntilAnswered(() => !App.onTimeSynk));
     }
 
     /// <summary>
@@ -385,7 +366,7 @@ public class CoreTests
         using (new LocalServer((request, response) => LocalServer.Send(response, request.Url.AbsolutePath == "/dr_data.json" ? data : string.Empty)))
         {
             reader.SetValue(null, new WWW("https://data.example/dr_data.json"));
-            Assert.True(RunUntilAnswered(() => reader.GetValue(null) == null));
+            Assert.True(m_game.RunUntilAnswered(() => reader.GetValue(null) == null));
         }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -39,6 +40,20 @@ public sealed class GameFixture
         return condition();
     }
 
+    /// <summary>
+    /// Runs frames until the condition holds, giving a server on this machine up to 5 s of real time to answer.
+    /// </summary>
+    public bool RunUntilAnswered(Func<bool> condition)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(5);
+        while (!condition() && DateTime.UtcNow < end)
+        {
+            RunFrames(1);
+            Thread.Sleep(5);
+        }
+        return condition();
+    }
+
     public void RunFrames(int count)
     {
         EngineLoop.RunFrames(count, FRAME_TIME);
@@ -62,6 +77,16 @@ public sealed class GameFixture
         App.LoadMainMenu(screen, param);
         RunUntil(() => App.onMenu);
         RunFrames(10);
+    }
+
+    /// <summary>
+    /// Shows the menu screen as a player reaches it: a daily bonus that breaks in first is taken.
+    /// </summary>
+    public void ShowScreenPastBonus(DR_Menu.MenuScreen screen, object param = null)
+    {
+        ShowScreen(screen, param);
+        if (TapText("Take"))
+            ShowScreen(screen, param);
     }
 
     /// <summary>

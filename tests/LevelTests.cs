@@ -32,26 +32,11 @@ public class LevelTests
     }
 
     /// <summary>
-    /// Waits for the game to settle (booted, in a menu or a level), then shows the menu screen, taking the daily bonus
-    /// that the first menu visit shows.
-    /// </summary>
-    internal static void ShowMenu(GameFixture game, DR_Menu.MenuScreen screen)
-    {
-        Assert.True(game.RunUntil(() => App.onMenu || App.currentLevel != null || SceneManager.GetActiveScene().name == "intro"));
-        game.RunFrames(5);
-        game.ShowScreen(screen);
-        Assert.True(game.RunUntil(() => App.onMenu));
-        game.RunFrames(5);
-        if (game.TapText("Take"))
-            game.ShowScreen(screen);
-    }
-
-    /// <summary>
     /// Starts the level from the menu and runs until the Game state has made its instance.
     /// </summary>
     internal static LevelDesc PlayLevel(GameFixture game, LevelDesc level)
     {
-        ShowMenu(game, DR_Menu.MenuScreen.Map);
+        game.ShowScreenPastBonus(DR_Menu.MenuScreen.Map);
         SceneManager.sceneLoaded += AddSectors;
         try
         {
@@ -119,7 +104,7 @@ public class LevelTests
     [Fact]
     public void TheOptionsTutorialButtonStartsTheTutorialLevel()
     {
-        ShowMenu(m_game, DR_Menu.MenuScreen.Options);
+        m_game.ShowScreenPastBonus(DR_Menu.MenuScreen.Options);
         Assert.True(m_game.TapText("Game"));
         SceneManager.sceneLoaded += AddSectors;
         try

@@ -21,40 +21,14 @@ public class SocialTests
     }
 
     #region helpers
-    /// <summary>
-    /// Shows a menu screen once the game has started, taking the daily bonus when it breaks in.
-    /// </summary>
-    internal static void ShowMenu(GameFixture game, DR_Menu.MenuScreen screen, object param = null)
-    {
-        Assert.True(game.RunUntil(() => Scene() == "intro" || Scene() == "menu"));
-        game.RunFrames(30);
-        game.ShowScreen(screen, param);
-        Assert.True(game.RunUntil(() => Scene() == "menu"));
-        if (game.TapText("Take"))
-            game.ShowScreen(screen, param);
-    }
-
-    static string Scene()
-    {
-        return SceneManager.GetActiveScene().name;
-    }
-
-    /// <summary>
-    /// Runs frames until the condition holds, giving this machine's server real time to answer.
-    /// </summary>
-    bool Await(Func<bool> condition)
-    {
-        return m_game.RunUntil(() => { System.Threading.Thread.Sleep(5); return condition(); }, 1000);
-    }
-
     void LogIn()
     {
         if (!FB.IsLoggedIn)
         {
             dr.Facebook.ActionStatus status = dr.Facebook.Login();
-            Assert.True(Await(() => status.status == dr.Facebook.ActionStatus.Status.Done));
+            Assert.True(m_game.RunUntilAnswered(() => status.status == dr.Facebook.ActionStatus.Status.Done));
         }
-        Assert.True(Await(() => dr.Facebook.allDataReceived && dr.Facebook.hasFriendList));
+        Assert.True(m_game.RunUntilAnswered(() => dr.Facebook.allDataReceived && dr.Facebook.hasFriendList));
     }
 
     static bool Logged(string text)
@@ -106,10 +80,10 @@ public class SocialTests
     {
         using LocalServer server = new LocalServer(Graph);
         FB.LogOut();
-        ShowMenu(m_game, DR_Menu.MenuScreen.Options);
+        m_game.ShowScreenPastBonus(DR_Menu.MenuScreen.Options);
 
         Assert.True(m_game.TapText("Login"));
-        Assert.True(Await(() => dr.Facebook.allDataReceived && dr.Facebook.hasFriendList && GameServer_Azure.opponents.Contains("1002")));
+        Assert.True(m_game.RunUntilAnswered(() => dr.Facebook.allDataReceived && dr.Facebook.hasFriendList && GameServer_Azure.opponents.Contains("1002")));
 
         Assert.Equal("Ann Lee", App.scores.playerName.fullName);
         Assert.Equal("facebook", GameServer_Azure.authProvider);
@@ -121,13 +95,13 @@ public class SocialTests
     public void GraphErrorsEndAsTheCodeSays()
     {
         using LocalServer server = new LocalServer(Graph);
-        ShowMenu(m_game, DR_Menu.MenuScreen.Options);
+        m_game.ShowScreenPastBonus(DR_Menu.MenuScreen.Options);
         LogIn();
 
         dr.Facebook.Player wrong = dr.Facebook.GetPlayerData("2001");
         dr.Facebook.Player unreachable = dr.Facebook.GetPlayerData("2002");
         dr.Facebook.ActionStatus post = dr.Facebook.PostPicture(new Texture2D(8, 8), "text");
-        Assert.True(Await(() => wrong.gotPicture && unreachable.gotPicture && post.status != dr.Facebook.ActionStatus.Status.Processing));
+        Assert.True(m_game.RunUntilAnswered(() => wrong.gotPicture && unreachable.gotPicture && post.status != dr.Facebook.ActionStatus.Status.Processing));
         Assert.Null(wrong.picture);
         Assert.True(Logged("facebook error: no such player"));
         Assert.True(Logged("www error:"));
@@ -136,7 +110,7 @@ public class SocialTests
         FB.LogOut();
         FB.nextLoginError = "permission refused";
         dr.Facebook.ActionStatus login = dr.Facebook.Login();
-        Assert.True(Await(() => login.status != dr.Facebook.ActionStatus.Status.Processing));
+        Assert.True(m_game.RunUntilAnswered(() => login.status != dr.Facebook.ActionStatus.Status.Processing));
         Assert.Equal(dr.Facebook.ActionStatus.Status.Error, login.status);
         Assert.True(Logged("permission refused"));
     }
@@ -145,7 +119,7 @@ public class SocialTests
     public void SharingPaysOnceAndReturns()
     {
         using LocalServer server = new LocalServer(Graph);
-        ShowMenu(m_game, DR_Menu.MenuScreen.Options);
+        m_game.ShowScreenPastBonus(DR_Menu.MenuScreen.Options);
         int shares = NativeShare.shareCount;
         int cash = App.account.money.cash;
         bool paid = RewardManager.shareState == RewardManager.RewardState.Given;
@@ -165,11 +139,11 @@ public class SocialTests
 
         Screen_MissionComplete.Params mission = new Screen_MissionComplete.Params();
         mission.missionState = new MissionState(App.account.mission.rank + 50, App.account.mission.mission, true, true);
-        ShowMenu(m_game, DR_Menu.MenuScreen.MissionComplete, mission);
+        m_game.ShowScreenPastBonus(DR_Menu.MenuScreen.MissionComplete, mission);
         Assert.True(m_game.TapText("Share"));
         m_game.RunFrames(10);
         Assert.True(m_game.TapText("Facebook"));
-        Assert.True(Await(() => DrawRecord.items.Any(i => i.text == "Sharing failed")));
+        Assert.True(m_game.RunUntilAnswered(() => DrawRecord.items.Any(i => i.text == "Sharing failed")));
         Assert.True(m_game.TapText("OK"));
         Assert.True(m_game.TapText("Share"));
         Assert.True(m_game.RunUntil(() => m_game.TapText("OK")));
@@ -184,7 +158,7 @@ public class SocialTests
     public void InviteSendsTheRequestAndPaysOnce()
     {
         using LocalServer server = new LocalServer(Graph);
-        ShowMenu(m_game, DR_Menu.MenuScreen.Options);
+        m_game.ShowScreenPastBonus(DR_Menu.MenuScreen.Options);
         LogIn();
         int requests = FB.appRequests.Count;
         int cash = App.account.money.cash;
@@ -211,7 +185,7 @@ public class SocialTests
     [Fact]
     public void RankAchievementAndPlatformScreensReachThePlatform()
     {
-        ShowMenu(m_game, DR_Menu.MenuScreen.Options);
+        m_game.ShowScreenPastBonus(DR_Menu.MenuScreen.Options);
         SocialPlatform platform = Platform();
         int achievements = platform.achievementsUIShown, leaderboards = platform.leaderboardUIShown;
         Screen_Options options = UnityEngine.Object.FindObjectOfType<Screen_Options>();
@@ -223,7 +197,7 @@ public class SocialTests
         Screen_MissionComplete.Params mission = new Screen_MissionComplete.Params();
         mission.missionState = App.account.mission;
         int rank = mission.missionState.rank;
-        ShowMenu(m_game, DR_Menu.MenuScreen.MissionComplete, mission);
+        m_game.ShowScreenPastBonus(DR_Menu.MenuScreen.MissionComplete, mission);
         Assert.True(platform.authenticated);
         string error = "none";
         platform.LoadAchievements(new[] { "rank_" + rank }, (found, e) => error = found.Length == 1 ? e : "missing");
@@ -233,7 +207,7 @@ public class SocialTests
     [Fact]
     public void StatsReachTheSocialNetwork()
     {
-        ShowMenu(m_game, DR_Menu.MenuScreen.Options);
+        m_game.ShowScreenPastBonus(DR_Menu.MenuScreen.Options);
         Assert.Contains(FB.appEvents, e => e.logEvent == "fb_mobile_content_view" && (string)e.parameters["fb_content_id"] == "Options");
 
         int purchases = FB.purchases.Count;
