@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using dr;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -59,7 +58,7 @@ public class AccountTests
         {
             EngineLoop.Pause(true);
             EngineLoop.Pause(false);
-            Assert.True(m_game.RunUntil(() => { Thread.Sleep(5); return App.hasServerTime; }, 6000));
+            Assert.True(m_game.RunUntilAnswered(() => App.hasServerTime));
         }
         Assert.InRange(App.timeUTC - DateTime.UtcNow - ahead, TimeSpan.FromMinutes(-2), TimeSpan.FromMinutes(2));
     }
@@ -78,7 +77,7 @@ public class AccountTests
     /// </summary>
     void Settle()
     {
-        Assert.True(m_game.RunUntil(() => { Thread.Sleep(5); return !DR_APP.onTimeSynk; }, 6000));
+        Assert.True(m_game.RunUntilAnswered(() => !DR_APP.onTimeSynk));
         if (App.onMenu)
             return;
         Assert.True(m_game.RunUntil(() => SceneManager.GetActiveScene().name is not ("boot" or "empty")));
