@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Full-screen overlay that fades in until opaque, then fades out until complete. Pause holds it where it is.
+/// Full-screen overlay that fades in until opaque, then fades out until complete. Pause holds it where it is. Each
+/// frame it draws its image, a blank placeholder, with its current alpha.
 /// </summary>
 public class FadedOverlay : MonoBehaviour
 {
@@ -13,6 +14,7 @@ public class FadedOverlay : MonoBehaviour
     float m_alpha = 0f;
     bool m_fadeOut = false;
     bool m_paused = false;
+    Texture m_image = null;
 
     /// <summary>
     /// Fully covers the screen.
@@ -31,6 +33,17 @@ public class FadedOverlay : MonoBehaviour
     {
         m_alpha = 1f;
         m_fadeOut = true;
+    }
+
+    void Awake()
+    {
+        m_image = new Texture2D(Screen.width, Screen.height);
+        m_image.name = "Fade";
+    }
+
+    void LateUpdate()
+    {
+        Graphics.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), m_image, new Rect(0, 0, 1, 1), 0, 0, 0, 0, new Color { a = m_alpha });
     }
 
     public void Pause()

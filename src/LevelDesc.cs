@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using pellavel.ads;
 
 /// <summary>
 /// A level prefab: its place and icons on the map and the generated level it plays. The instance
@@ -26,10 +27,12 @@ public class LevelDesc : dr.Level, dr.ISectorManager
 
 	#region Level instance
 
-	/// <summary>Starts the level with no light probe objects.</summary>
+	/// <summary>Starts the level with no light probe objects; the tutorial shows its start ad.</summary>
 	public void Init()
 	{
 		m_lightProbeObjects.Clear();
+		if(tutorial)
+			AdManager.ShowTutorialStart();
 	}
 
 	/// <summary>Restarts the level: the auto-destroy objects of the last run go.</summary>
@@ -38,10 +41,12 @@ public class LevelDesc : dr.Level, dr.ISectorManager
 		DestroyLightProbeObjects(true);
 	}
 
-	/// <summary>Updates the current enemies by the game delta time.</summary>
+	/// <summary>Updates the current enemies by the game delta time; the back button leaves the level.</summary>
 	public void ManualUpdate()
 	{
-		if(App.enemies != null)
+		if(App.backButtonPressed)
+			Leave();
+		else if(App.enemies != null)
 			App.enemies.UpdateEnemies(App.gameDeltaTime);
 	}
 
@@ -55,6 +60,28 @@ public class LevelDesc : dr.Level, dr.ISectorManager
 	public void OnAppPause()
 	{
 	}
+
+	/// <summary>
+	/// Back to the map: the tutorial is skipped for good and loads the tutorial-skip ad, any other level the
+	/// return-to-map ad; the map shows it.
+	/// </summary>
+	void Leave()
+	{
+		if(tutorial)
+		{
+			dr.Account.Settings set = App.account.settings;
+			set.tutorialShown = true;
+			App.account.settings = set;
+			App.account.SaveSettings();
+			AdManager.LoadTutorialSkip();
+		}
+		else
+			AdManager.LoadReturnToMap();
+		App.LoadMainMenu(DR_Menu.MenuScreen.Map);
+	}
+
+	/// <summary>This is the tutorial level's instance.</summary>
+	bool tutorial { get { return App.currentLevelPrefab.gameObject == App.globalParams._Tutorial._Level; } }
 
 	public void AddLightProbeObject(GameObject gameObject, bool autoDestroy)
 	{

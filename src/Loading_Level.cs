@@ -12,6 +12,7 @@ public class Loading_Level : Loading
     public void Init(object param, LevelDesc level)
     {
         m_params = param;
+        SetImage(param);
         m_level = level;
     }
 }

@@ -11,5 +11,6 @@ public class Loading_Startup : Loading
     public void Init(object param)
     {
         m_params = param;
+        SetImage(param);
     }
 }

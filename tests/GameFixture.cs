@@ -119,12 +119,14 @@ public sealed class GameFixture
     }
 
     /// <summary>
-    /// What the menu scene holds, as the host puts it there.
+    /// What the menu and intro scenes hold, as the host puts it there.
     /// </summary>
     static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         if (scene.name == "menu")
             UnityEngine.Object.Instantiate(Resources.Load<DR_Menu>("Menu/Menu"));
+        else if (scene.name == "intro")
+            UnityEngine.Object.Instantiate(Resources.Load<Intro>("Intro/Intro"));
     }
 }
 

@@ -31,14 +31,16 @@ public static class Host
     }
 
     /// <summary>
-    /// Puts into a loaded scene what the scene holds: the menu scene holds the menu, a location's sectors scene its
-    /// street sectors (one prepared for use).
+    /// Puts into a loaded scene what the scene holds: the menu scene holds the menu, the intro scene the intro, a
+    /// location's sectors scene its street sectors (one prepared for use).
     /// </summary>
     static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         Console.WriteLine("scene loaded: " + scene.name);
         if (scene.name == "menu")
             UnityEngine.Object.Instantiate(Resources.Load<DR_Menu>("Menu/Menu"));
+        else if (scene.name == "intro")
+            UnityEngine.Object.Instantiate(Resources.Load<Intro>("Intro/Intro"));
         else if (scene.name.StartsWith("scene_sectors_"))
         {
             GameObject sectors = new GameObject("SectorPrefabs", typeof(SectorPrefabs));
