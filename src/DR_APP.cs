@@ -152,7 +152,7 @@ public class DR_APP : MonoBehaviour
     }
 
     /// <summary>
-    /// Saves the prefs on pause and hands the event to the clock and the statistics systems.
+    /// Saves the settings and the prefs on pause and hands the event to the clock and the statistics systems.
     /// </summary>
     public static void OnApplicationPause(bool pause)
     {
@@ -160,7 +160,7 @@ public class DR_APP : MonoBehaviour
             return;
 
         if (pause)
-            prefs.Save();
+            m_account.SaveSettings();
 
         m_time.OnPause(pause);
         StatSystem.OnApplicationPause(pause);
@@ -171,7 +171,7 @@ public class DR_APP : MonoBehaviour
         if (m_time == null)
             return;
 
-        prefs.Save();
+        m_account.SaveSettings();
         StatSystem.OnApplicationQuit();
     }
 

@@ -100,7 +100,7 @@ namespace dr
 			UpdateDailyBonus();
 		}
 
-		/// <summary>Writes the progress (all but the settings) to the prefs and saves them.</summary>
+		/// <summary>Writes the progress (all but the settings) to the prefs and saves them as a new version.</summary>
 		public void Save()
 		{
 			m_prefs.SetBool(true, "saved");
@@ -120,7 +120,7 @@ namespace dr
 			m_prefs.SetString(m_offerShownID, "offer", "shownID");
 			m_prefs.SetTime(m_offerEndTime, "offer", "endTime");
 			m_prefs.SetString(JsonConvert.SerializeObject(m_purchases), "purchases");
-			App.prefs.Save();
+			App.prefs.SaveAsNewVersion();
 		}
 
 		/// <summary>Writes the settings to the prefs and saves them (with what dr.Sound put in the local prefs).</summary>
@@ -297,11 +297,12 @@ namespace dr
 				state.state = LevelState.State.Played;
 		}
 
-		/// <summary>Pays the complete mission's reward and moves to the next mission and rank.</summary>
+		/// <summary>Pays the complete mission's reward, reports it and moves to the next mission and rank.</summary>
 		public void CompleteMission()
 		{
 			if(!m_mission.complete)
 				return;
+			DR_STAT.OnMissionComplete(m_mission.rank);
 			AddMoney(new Reward(m_mission.mission._Reward).money);
 			m_mission = CreateMission(m_mission.rank + 1, false);
 		}
@@ -341,19 +342,26 @@ namespace dr
 		/// <summary>Asks the player to rate the game once a level has been completed.</summary>
 		public bool promptRateUs { get { return !string.IsNullOrEmpty(m_lastCompleteLevelID); } }
 
-		/// <summary>Starts the offer timer: the current offer's _TimerHours from now.</summary>
+		/// <summary>Starts the offer timer: the current offer's _TimerHours from now; saves.</summary>
 		public void StartCurrentOfferTimer()
 		{
 			SpecialOfferShopItem offer = currentOffer as SpecialOfferShopItem;
 			if(offer)
+			{
 				m_offerEndTime = App.timeUTC.AddHours(offer._TimerHours);
+				Save();
+			}
 		}
 
+		/// <summary>Records that the current offer's window has been shown; saves.</summary>
 		public void SetCurrentOfferShown()
 		{
 			ShopItemBase offer = currentOffer;
 			if(offer)
+			{
 				m_offerShownID = offer.inApp_productID;
+				Save();
+			}
 		}
 
 		/// <summary>Records a bought (or restored) store product.</summary>

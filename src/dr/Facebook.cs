@@ -403,6 +403,7 @@ namespace dr
 
 			WWWForm form = new WWWForm();
 			form.AddField("privacy", "{\"value\":\"EVERYONE\"}");
+			form.AddField("message", text);
 			form.AddBinaryData("picture", picture.EncodeToPNG());
 
 			status.SetStatus(ActionStatus.Status.Processing);

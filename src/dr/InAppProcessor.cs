@@ -37,7 +37,8 @@ namespace dr
 		}
 
 		/// <summary>
-		/// Records the finished transactions and saves the account; true when there were any.
+		/// Records the finished transactions, reports the bought (not restored) ones and saves the account; true when
+		/// there were any.
 		/// The dialog says Restored only when every transaction was restored.
 		/// </summary>
 		public bool ProcessTransactions()
@@ -52,6 +53,8 @@ namespace dr
 			foreach(InAppPurchase_Unity.Transaction transaction in transactions)
 			{
 				App.account.AddPurchase(transaction.productID);
+				if(!transaction.restored)
+					DR_STAT.OnProductPurchased(transaction.productID);
 				restored &= transaction.restored;
 			}
 			App.account.Save();
