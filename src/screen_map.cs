@@ -819,6 +819,7 @@ public class Screen_Map : ui.Screen
 			settings.map.x = rect.width > 0 ? (float)x / rect.width : 0.0f;
 			settings.map.y = rect.height > 0 ? (float)y / rect.height : 0.0f;
 			dri.App.account.settings = settings;
+			dri.App.account.SaveSettings();
 		}
 
 		// Windows, dialogs and the shop are destroyed above, before the layers they may draw on.

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using dr;
 using UnityEngine;
 using Xunit;
@@ -43,22 +44,21 @@ public class KeepingTests
     #endregion
 
     [Fact]
-    public void TheMapPositionIsKeptOverAQuit()
+    public void TheMapPositionIsKeptOverAQuitOnTheMap()
     {
-        Account.Settings settings = App.account.settings;
-        settings.map.hasData = false;
-        App.account.settings = settings;
-        App.account.SaveSettings();
-        m_game.ShowScreenPastBonus(DR_Menu.MenuScreen.Map);
-        Assert.NotNull(Find<Screen_Map>());
-        m_game.ShowScreen(DR_Menu.MenuScreen.Options);
-        Account.Settings.MapSettings map = App.account.settings.map;
-
-        EngineLoop.Quit();
-        Assert.True(App.Reload(App.prefs.data));
-
-        Assert.True(App.account.settings.map.hasData);
-        Assert.Equal((map.x, map.y), (App.account.settings.map.x, App.account.settings.map.y));
+        string prefs = WayTests.NewPrefsFile();
+        try
+        {
+            string first = WayTests.RunHost(prefs, "frames 200\ntap 512 384\nframes 60\nback\nframes 60\ntap 512 444\nframes 30\ntap 512 484\nframes 10\ndrag 500 400 500 250\nframes 30\nscreen");
+            string second = WayTests.RunHost(prefs, "frames 200\nshow Map\nframes 60\nscreen");
+            string map = @"\[0,-?\d+ 1024x1300\] Map";
+            Assert.Matches(map, first);
+            Assert.Equal(Regex.Match(first, map).Value, Regex.Match(second, map).Value);
+        }
+        finally
+        {
+            File.Delete(prefs);
+        }
     }
 
     [Fact]

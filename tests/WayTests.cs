@@ -22,7 +22,7 @@ public class WayTests
     /// <summary>
     /// Runs the host (examples/Host) with its own prefs file and these commands; returns what it printed.
     /// </summary>
-    static string RunHost(string prefs, string commands)
+    internal static string RunHost(string prefs, string commands)
     {
         ProcessStartInfo info = new ProcessStartInfo("dotnet", "Host.dll") { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardInput = true, RedirectStandardOutput = true };
         info.Environment["PROGRAM_PREFS_FILE"] = prefs;
@@ -37,7 +37,7 @@ public class WayTests
         }
     }
 
-    static string NewPrefsFile()
+    internal static string NewPrefsFile()
     {
         return Path.Combine(Path.GetTempPath(), "program-way-" + Guid.NewGuid().ToString("N") + ".json");
     }
@@ -65,6 +65,7 @@ public class WayTests
             Assert.DoesNotContain("intro", second);
             Assert.DoesNotContain("tutorial", second);
             Assert.DoesNotContain("] Map", second);
+            Assert.Contains("\"Main menu\"", second);
         }
         finally
         {

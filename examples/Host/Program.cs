@@ -66,7 +66,10 @@ public static class Host
                 EngineLoop.RunFrames(args.Length > 1 ? int.Parse(args[1]) : 1, FRAME_TIME);
                 break;
             case "tap":
-                Tap(float.Parse(args[1], CultureInfo.InvariantCulture), float.Parse(args[2], CultureInfo.InvariantCulture));
+                Tap(ParsePoint(args, 1));
+                break;
+            case "drag":
+                Drag(ParsePoint(args, 1), ParsePoint(args, 3));
                 break;
             case "back":
                 EngineLoop.SetKeyDown(KeyCode.Escape);
@@ -88,21 +91,44 @@ public static class Host
             case "quit":
                 return false;
             default:
-                Console.WriteLine("commands: frames N, tap X Y, back, pause, resume, show SCREEN, screen, quit");
+                Console.WriteLine("commands: frames N, tap X Y, drag X1 Y1 X2 Y2, back, pause, resume, show SCREEN, screen, quit");
                 break;
         }
         return true;
     }
 
     /// <summary>
-    /// A finger down and up at X, Y in screen pixels from the top left, as the screen command prints them.
+    /// The point at args[index], args[index + 1] in screen pixels from the top left, as the screen command prints them.
     /// </summary>
-    static void Tap(float x, float y)
+    static Vector2 ParsePoint(string[] args, int index)
     {
-        Vector2 position = new Vector2(x, Screen.height - y);
+        return new Vector2(float.Parse(args[index], CultureInfo.InvariantCulture), Screen.height - float.Parse(args[index + 1], CultureInfo.InvariantCulture));
+    }
+
+    /// <summary>
+    /// A finger down and up at the point.
+    /// </summary>
+    static void Tap(Vector2 position)
+    {
         EngineLoop.AddTouch(0, position, TouchPhase.Began);
         EngineLoop.RunFrame(FRAME_TIME);
         EngineLoop.AddTouch(0, position, TouchPhase.Ended);
+        EngineLoop.RunFrame(FRAME_TIME);
+    }
+
+    /// <summary>
+    /// A finger down at one point, moved to the other over ten frames, and up there.
+    /// </summary>
+    static void Drag(Vector2 from, Vector2 to)
+    {
+        EngineLoop.AddTouch(0, from, TouchPhase.Began);
+        EngineLoop.RunFrame(FRAME_TIME);
+        for (int i = 1; i <= 10; ++i)
+        {
+            EngineLoop.AddTouch(0, from + (to - from) * (i / 10f), TouchPhase.Moved);
+            EngineLoop.RunFrame(FRAME_TIME);
+        }
+        EngineLoop.AddTouch(0, to, TouchPhase.Ended);
         EngineLoop.RunFrame(FRAME_TIME);
     }
 }

@@ -71,10 +71,13 @@ namespace UnityEngine
 
 		public static void Pause(bool paused) => Send("OnApplicationPause", paused);
 
-		/// <summary>Sends OnApplicationQuit and saves PlayerPrefs.</summary>
+		/// <summary>Sends OnApplicationQuit, destroys the scene objects as Unity does on quitting, and saves PlayerPrefs.</summary>
 		public static void Quit()
 		{
 			Send("OnApplicationQuit", null);
+			foreach (GameObject go in m_objects.ToArray())
+				if (!go.destroyed && go.transform.parent is null)
+					DestroyNow(go);
 			PlayerPrefs.Save();
 		}
 
