@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A plain screen: a background, a title, what the screen adds and a button that goes back, as
-/// does the back key.
+/// A plain screen (social, progress, statistics, credits): a background, a title, what the screen
+/// adds and a button that goes back, as does the back key.
 /// </summary>
 public abstract class Screen_Info : ui.Screen
 {
