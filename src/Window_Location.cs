@@ -3,8 +3,8 @@ using dr;
 
 /// <summary>
 /// Offers a locked location, and the alternative bundle when there is one. Buying fires
-/// "purchaseLocation_locationWindow" with the item, the shop button "open_shop", closing
-/// "closeWindow_locationWindow".
+/// "purchaseLocation_locationWindow" with the item, the shop button "open_shop" with the location,
+/// closing "closeWindow_locationWindow".
 /// </summary>
 public class Window_Location : ui.Screen
 {
@@ -40,7 +40,7 @@ public class Window_Location : ui.Screen
 		m_layer.CreateButton(_ButtonBuy, new ui.Event("purchaseLocation_locationWindow", location));
 		if(alternative)
 			m_layer.CreateButton(_ButtonBuyAlternative, new ui.Event("purchaseLocation_locationWindow", alternative));
-		m_layer.CreateButton(_ButtonShop, new ui.Event("open_shop"));
+		m_layer.CreateButton(_ButtonShop, new ui.Event("open_shop", location));
 		m_layer.CreateButton(_ButtonClose, new ui.Event("closeWindow_locationWindow"));
 	}
 

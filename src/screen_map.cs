@@ -875,6 +875,11 @@ public class Screen_Map : ui.Screen
 
 			case "open_shop":
 				DestroyDialog();
+				if(e.param is ShopItemBase)
+				{
+					m_locationToUnlock = e.param as ShopItemBase;
+					DestroyCustomWindow();
+				}
 				OpenShopScreen();
 				break;
 

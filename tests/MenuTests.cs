@@ -238,9 +238,12 @@ public class MenuTests
         Assert.NotNull(Find<Screen_Shop>());
         Assert.NotNull(Find<Screen_Map>());
         Assert.DoesNotContain(DrawRecord.items, i => i.texture == "Map");
-        Assert.True(m_game.TapText("Close"));
+        Assert.False(Drawn("Unlock this location"));
         Assert.True(m_game.TapText("Close"));
         Assert.Null(Find<Screen_Shop>());
+        Assert.True(Drawn("Unlock this location"));
+        Assert.True(m_game.TapText("Close"));
+        Assert.Null(Find<Window_Location>());
         Assert.Contains(DrawRecord.items, i => i.texture == "Map");
 
         Assert.True(m_game.TapText("Unlock"));
