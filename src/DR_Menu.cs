@@ -298,6 +298,7 @@ public class DR_Menu : MonoBehaviour
         // Any older previous screen goes first, so at most two screens exist at once.
         DestroyScreen(m_prevScreen);
         m_prevScreen = m_currentScreen;
+        m_currentScreen = null;
 
         // Daily bonus comes before mission complete. The requested screen and params are wrapped
         // so the interstitial can carry on to them.
@@ -446,8 +447,11 @@ public class DR_Menu : MonoBehaviour
                 break;
         }
 
+        // No prefab for the screen: the old one stays current.
         if (!m_currentScreen)
         {
+            m_currentScreen = m_prevScreen;
+            m_prevScreen = null;
             return;
         }
 

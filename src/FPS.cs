@@ -32,10 +32,10 @@ public class FPS : MonoBehaviour
 			return;
 		}
 		
-		timeleft -= Time.deltaTime;
+		timeleft -= Time.unscaledDeltaTime;
 		// Sums per-frame rates scaled by timeScale. E.g. 25 frames of 0.02 s at timeScale 1 add
 		// 1250, which averages to 50. Slow motion lowers the reading, and a paused game reads 0.
-		accum += Time.timeScale/Time.deltaTime;
+		accum += Time.timeScale/Time.unscaledDeltaTime;
 		++frames;
 
 		// Interval ended - update digits and start new interval

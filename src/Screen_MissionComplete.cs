@@ -196,7 +196,7 @@ public class Screen_MissionComplete
                     {
                         Screen_PicturePost.Params screenParams = new Screen_PicturePost.Params();
                         screenParams.shareType = Screen_PicturePost.Params.ShareType.IOS;
-                        screenParams.message = "Rank " + dri.App.account.mission.rank + " reached!";
+                        screenParams.message = "Rank " + m_params.missionState.rank + " reached!";
                         screenParams.returnScreen = "screen_missionComplete";
                         // The same Params object is handed on as return params, so the screen can
                         // be rebuilt for the same mission state.

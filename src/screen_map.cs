@@ -1064,10 +1064,10 @@ public class Screen_Map : ui.Screen
 			if(!onBlinkCharging)
 			{
 				m_onEffect = false;
+				m_levelEffectTime += deltaTime;
 
 				foreach(LevelEffect effect in m_levelEffects)
 				{
-					m_levelEffectTime += deltaTime;
 					switch(effect.state)
 					{
 						case LevelEffect.State.Created:

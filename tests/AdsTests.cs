@@ -43,6 +43,12 @@ public class AdsTests
         EngineLoop.RunFrame(181f);
         Assert.True(AdManager.ShowLevelComplete());
         m_game.RunFrames(2);
+        Assert.True(AdManager.LoadLevelComplete());
+        ChartboostSDK.Chartboost.showInterstitial(CBLocation.LevelComplete);
+        m_game.RunFrames(2);
+        EngineLoop.RunFrame(181f);
+        Assert.False(AdManager.ShowLevelComplete());
+        Assert.True(AdManager.LoadLevelComplete());
         AdManager.SetExperience(App.account.mission.rank);
     }
 

@@ -331,6 +331,7 @@ public class CombatTests
         Assert.Equal(3, triangle);
         Assert.Equal(0f, (point - new Vector3(0f, 1.03f, 0.03f)).magnitude, 4);
         Assert.False(helper.Raycast(new Ray(new Vector3(1f, 1.03f, 0.03f), Vector3.left), out triangle, out point));
+        Assert.False(helper.Raycast(new Ray(new Vector3(1f, 1.03f, 0.03f), Vector3.right), out triangle, out point));
 
         AnimationEventTransmitter transmitter = prefab.AddComponent<AnimationEventTransmitter>();
         AnimationEvent received = null;

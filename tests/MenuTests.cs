@@ -173,6 +173,11 @@ public class MenuTests
         m_game.RunFrames(2);
         Assert.NotNull(Find<Screen_Map>());
         Assert.Null(Find<Screen_Shop>());
+
+        App.LoadMainMenu(MenuScreen.Results);
+        m_game.RunFrames(2);
+        Assert.NotNull(Find<Screen_Map>());
+        Assert.Contains(DrawRecord.items, i => i.texture == "Map");
     }
 
     [Fact]
@@ -209,15 +214,18 @@ public class MenuTests
     [Fact]
     public void NewLevelAppearsWithItsEffectOnlyOnTheFirstVisit()
     {
-        using (new MapLevels(LevelState.State.New))
+        using (new MapLevels(LevelState.State.New, LevelState.State.New))
         {
             ResetMapSettings();
             Menu<Screen_Options>(MenuScreen.Options);
             App.LoadMainMenu(MenuScreen.Map);
             m_game.RunFrames(2);
             Assert.DoesNotContain(DrawRecord.items, i => i.texture == "MapIcon_1");
+            m_game.RunFrames(20);
+            Assert.DoesNotContain(DrawRecord.items, i => i.texture == "MapIcon_1");
             m_game.RunFrames(60);
             Assert.Contains(DrawRecord.items, i => i.texture == "MapIcon_1");
+            Assert.Contains(DrawRecord.items, i => i.texture == "MapIcon_2");
             Assert.Contains(new UID("1"), App.account.settings.map.levels);
 
             Menu<Screen_Options>(MenuScreen.Options);

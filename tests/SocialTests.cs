@@ -42,7 +42,7 @@ public class SocialTests
     }
 
     /// <summary>
-    /// The social graph: the player, the permissions, the friends and the picture; an error body for
+    /// The social graph: the player, the permissions, the friends, the picture and player 2003; an error body for
     /// player 2001, a failed transfer for player 2002 and for posts.
     /// </summary>
     static void Graph(HttpListenerRequest request, HttpListenerResponse response)
@@ -64,6 +64,9 @@ public class SocialTests
             case "/pic/1001.png":
                 byte[] png = new Texture2D(64, 64).EncodeToPNG();
                 response.OutputStream.Write(png, 0, png.Length);
+                break;
+            case "/v2.2/2003":
+                LocalServer.Send(response, "{\"first_name\":\"Cy\",\"last_name\":\"Fox\"}");
                 break;
             case "/v2.2/2001":
                 LocalServer.Send(response, "{\"error\":{\"message\":\"no such player\"}}");
@@ -89,6 +92,10 @@ public class SocialTests
         Assert.Equal("facebook", GameServer_Azure.authProvider);
         Assert.NotNull(dr.Facebook.player.picture);
         Assert.True(m_game.RunUntil(() => DrawRecord.items.Any(i => i.text == "Ann Lee") && !DrawRecord.items.Any(i => i.text == "Login")));
+
+        dr.Facebook.Player other = dr.Facebook.GetPlayerData("2003");
+        Assert.True(m_game.RunUntilAnswered(() => other.gotName));
+        Assert.Equal("Cy Fox", other.name.fullName);
     }
 
     [Fact]
@@ -149,6 +156,7 @@ public class SocialTests
         Assert.True(m_game.RunUntil(() => m_game.TapText("OK")));
         m_game.RunFrames(10);
 
+        Assert.Equal("Rank " + mission.missionState.rank + " reached!", NativeShare.lastBody);
         Assert.Equal(cash + (paid ? 0 : 1000), App.account.money.cash);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<Screen_MissionComplete>());
         Assert.Null(UnityEngine.Object.FindObjectOfType<Screen_PicturePost>());

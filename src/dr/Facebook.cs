@@ -102,6 +102,7 @@ namespace dr
 				m_id = id;
 				m_requestDelegate = requestDelegate;
 				m_playerName = new PlayerName(firstName, lastName);
+				m_gotName = true;
 			}
 
 			internal Player(string id, DoRequestDelegate requestDelegate)
@@ -152,7 +153,10 @@ namespace dr
 							break;
 						string firstName, lastName;
 						if (data.GetString("first_name", out firstName) && data.GetString("last_name", out lastName))
+						{
 							m_playerName = new PlayerName(firstName, lastName);
+							m_gotName = true;
+						}
 						JsonData obj;
 						if (data.GetObject("picture", out obj) == false)
 							break;
@@ -250,6 +254,7 @@ namespace dr
 		static List<Request> m_requests = new List<Request>(64);
 		static List<AuthorizationData> m_authorizations = new List<AuthorizationData>(4);
 		static bool m_onAuthorization = false;
+		static bool m_authCancelled = false;
 		static Permissions m_authPermissions = Permissions.None;
 		static bool m_defaultRequestDone = false;
 		static bool m_defaultRequestDone2 = false;
@@ -356,7 +361,7 @@ namespace dr
 			DoActionWithPermissions(
 				(string error) =>
 				{
-					if (string.IsNullOrEmpty(error))
+					if (string.IsNullOrEmpty(error) || m_authCancelled)
 						status.SetStatus(Facebook.isLoggedIn ? ActionStatus.Status.Done : ActionStatus.Status.Cancelled);
 					else
 					{
@@ -505,7 +510,11 @@ namespace dr
 					{
 						if (req == null) return;
 						if (error == null) req.DoRequest();
-						else req.OnError(error);
+						else
+						{
+							req.OnError(error);
+							m_requests.Remove(req);
+						}
 					}, req.permissions);
 					req.SetOnProcessing();
 					continue;
@@ -750,6 +759,7 @@ namespace dr
 				(ILoginResult result) =>
 				{
 					m_onAuthorization = false;
+					m_authCancelled = result.Cancelled;
 
 					if (string.IsNullOrEmpty(result.Error))
 					{

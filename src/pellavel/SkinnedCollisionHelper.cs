@@ -171,6 +171,10 @@ namespace pellavel
             float t = Vector3.Dot(edge2, Q);
             // t is the distance to the hit in multiples of ray.direction.
             t /= det;
+			// A triangle behind the ray's origin is not hit.
+			if(t < 0f) {
+				return false;
+			}
 
 			point = ray.origin + ray.direction * t;
             return true;

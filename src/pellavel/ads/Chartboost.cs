@@ -98,6 +98,9 @@ public class Chartboost : IAdSystem, IMoreAppAd, IRewardedVideoAdSystem
 			return false;
 
 		CBLocation _location = GetCBLocation(adPlace);
+		// Nothing shows, and no dismissal comes, without a cached interstitial.
+		if (!global::ChartboostSDK.Chartboost.hasInterstitial(_location))
+			return false;
 		global::ChartboostSDK.Chartboost.showInterstitial(_location);
 
 		// AdManager keeps its showing flag set until didDismissInterstitial invokes the dismiss
