@@ -69,7 +69,7 @@ namespace pellavel.stat
 
 			if (eventName.StartsWith("menu_"))
 			{
-				Dictionary<string, object> fbParams = ToDictionary2(properties);
+				Dictionary<string, object> fbParams = ToDictionaryOrEmpty(properties);
 				fbParams.Add("fb_content_id", eventName.Substring(5));
 				fbParams.Add("fb_content_type", "menu");
 				FBUnity.LogAppEvent("fb_mobile_content_view", null, fbParams);
@@ -82,13 +82,13 @@ namespace pellavel.stat
 					break;
 				case "missionComplete":
 					int levelNumber = GetParamAsInt("missionNumber", properties) + 1;
-					Dictionary<string, object> fbParams = ToDictionary2(properties);
+					Dictionary<string, object> fbParams = ToDictionaryOrEmpty(properties);
 					fbParams.Add("fb_level", "Rank" + levelNumber);
 					FBUnity.LogAppEvent("fb_mobile_level_achieved", null, fbParams);
 					break;
 				case "productPurchased":
 					int revenueCents = GetParamAsInt("revenue", properties);
-					FBUnity.LogPurchase((float)(revenueCents * 0.01f), "USD", ToDictionary(properties));
+					FBUnity.LogPurchase(revenueCents * 0.01f, "USD", ToDictionary(properties));
 					break;
 				case "itemBought":
 					{
@@ -166,13 +166,13 @@ namespace pellavel.stat
 
 		private string GetParam(string name, dr.stat.EventPropertyCollection properties)
 		{
-			string text = "unknown";
+			string value = "unknown";
 			dr.stat.EventProperty eventProperty;
 			if (properties.properties.TryGetValue(name, out eventProperty))
 			{
-				text = eventProperty.stringValue;
+				value = eventProperty.stringValue;
 			}
-			return text;
+			return value;
 		}
 
 		private int GetParamAsInt(string name, dr.stat.EventPropertyCollection properties)
@@ -198,26 +198,26 @@ namespace pellavel.stat
 
 		private int GetLevelNumber(dr.stat.EventPropertyCollection properties)
 		{
-			dr.stat.EventPropertyCollection eventPropertyCollection;
-			if (!properties.subproperties.TryGetValue("level", out eventPropertyCollection))
+			dr.stat.EventPropertyCollection levelProperties;
+			if (!properties.subproperties.TryGetValue("level", out levelProperties))
 			{
 				return 255;
 			}
-			string param = GetParam("levelID", eventPropertyCollection);
-			string[] array = param.Split('#');
-			if (array.Length != 2)
+			string levelID = GetParam("levelID", levelProperties);
+			string[] parts = levelID.Split('#');
+			if (parts.Length != 2)
 			{
 				return 255;
 			}
 			int result;
-			if (!int.TryParse(array[1], out result))
+			if (!int.TryParse(parts[1], out result))
 			{
 				return 255;
 			}
 			return result;
 		}
 
-		private Dictionary<string, object> ToDictionary2(dr.stat.EventPropertyCollection properties)
+		private Dictionary<string, object> ToDictionaryOrEmpty(dr.stat.EventPropertyCollection properties)
 		{
 			Dictionary<string, object> dictionary = this.ToDictionary(properties);
 			if (dictionary != null)
@@ -231,39 +231,39 @@ namespace pellavel.stat
 			{
 				return null;
 			}
-			int num = properties.properties.Count + properties.subproperties.Count;
-			if (num == 0)
+			int count = properties.properties.Count + properties.subproperties.Count;
+			if (count == 0)
 			{
 				return null;
 			}
-			Dictionary<string, object> dictionary = new Dictionary<string, object>(num);
-			foreach (KeyValuePair<string, dr.stat.EventProperty> current in properties.properties)
+			Dictionary<string, object> dictionary = new Dictionary<string, object>(count);
+			foreach (KeyValuePair<string, dr.stat.EventProperty> property in properties.properties)
 			{
-				switch (current.Value.valueType)
+				switch (property.Value.valueType)
 				{
 				case dr.stat.EventProperty.ValueType.String:
-					dictionary.Add(current.Key, current.Value.stringValue);
+					dictionary.Add(property.Key, property.Value.stringValue);
 					break;
 				case dr.stat.EventProperty.ValueType.Float:
-					dictionary.Add(current.Key, current.Value.floatValue);
+					dictionary.Add(property.Key, property.Value.floatValue);
 					break;
 				case dr.stat.EventProperty.ValueType.Int:
-					dictionary.Add(current.Key, current.Value.intValue);
+					dictionary.Add(property.Key, property.Value.intValue);
 					break;
 				case dr.stat.EventProperty.ValueType.Bool:
-					dictionary.Add(current.Key, current.Value.boolValue ? 1 : 0);
+					dictionary.Add(property.Key, property.Value.boolValue ? 1 : 0);
 					break;
 				default:
-					dictionary.Add(current.Key, current.Value.GetValueAsString());
+					dictionary.Add(property.Key, property.Value.GetValueAsString());
 					break;
 				}
 			}
-			foreach (KeyValuePair<string, dr.stat.EventPropertyCollection> current2 in properties.subproperties)
+			foreach (KeyValuePair<string, dr.stat.EventPropertyCollection> subproperty in properties.subproperties)
 			{
-				Dictionary<string, object> dictionary2 = this.ToDictionary(current2.Value);
-				if (dictionary2 != null)
+				Dictionary<string, object> subdictionary = this.ToDictionary(subproperty.Value);
+				if (subdictionary != null)
 				{
-					dictionary.Add(current2.Key, dictionary2);
+					dictionary.Add(subproperty.Key, subdictionary);
 				}
 			}
 			return dictionary;
