@@ -20,13 +20,13 @@ namespace dr
         public bool onTimeSynk { get { return (null != m_request); } }
         public void Init()
         {
-            var P = PlayerPreferences.instance.GetPrefs("time");
-            if (P.HasKey("lastTime"))
+            var prefs = PlayerPreferences.instance.GetPrefs("time");
+            if (prefs.HasKey("lastTime"))
             {
                 // Restores the last saved time, so the clock does not fall behind it when the
                 // device clock is earlier.
-                m_timeUTC = P.GetTime("lastTime");
-                m_delta = TimeSpan.FromSeconds(P.GetFloat("timeDelta"));
+                m_timeUTC = prefs.GetTime("lastTime");
+                m_delta = TimeSpan.FromSeconds(prefs.GetFloat("timeDelta"));
             }
             else
             {
@@ -135,9 +135,9 @@ namespace dr
         /// </summary>
         private void Save()
         {
-            var P = PlayerPreferences.instance.GetPrefs("time");
-            P.SetTime(m_timeUTC, "lastTime");
-            P.SetFloat((float)m_delta.TotalSeconds, "timeDelta");
+            var prefs = PlayerPreferences.instance.GetPrefs("time");
+            prefs.SetTime(m_timeUTC, "lastTime");
+            prefs.SetFloat((float)m_delta.TotalSeconds, "timeDelta");
 
             DR_APP.prefs.Save();
         }

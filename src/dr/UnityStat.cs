@@ -152,13 +152,13 @@ namespace dr
 		/// </summary>
 		private string GetParam(string name, dr.stat.EventPropertyCollection properties)
 		{
-			string text = "unknown";
+			string value = "unknown";
 			dr.stat.EventProperty eventProperty;
 			if (properties.properties.TryGetValue(name, out eventProperty))
 			{
-				text = eventProperty.stringValue;
+				value = eventProperty.stringValue;
 			}
-			return text;
+			return value;
 		}
 
 		/// <summary>
