@@ -94,8 +94,7 @@ public class App: dri.App
     GameServerHelper.SendGameData(true);
     
     // add unity event reporting
-    UnityStat unityStat = new UnityStat();
-    Stat_AddSystem(unityStat);
+    Stat_AddSystem(new UnityStat());
 
     // initialize Facebook engine
     dr.Facebook.Init();
@@ -382,7 +381,7 @@ public class App: dri.App
       if(m_overlay == null)
       {
         // [HACK] force 3 second load of loading
-        if(realTime <= (m_stateStartTime + 3))
+        if(realTime <= (m_stateStartTime + LOGO_SHOW_TIME))
         {
           startGame = false;
         }
@@ -1271,9 +1270,7 @@ public class App: dri.App
   /// </summary>
   static bool CheckQuality()
   {
-    bool ret = false;
-    
-    return ret;
+    return false;
   }
   
 
