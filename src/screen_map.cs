@@ -253,8 +253,7 @@ public class Screen_Map : ui.Screen
 		{
 			// The special level and the joined tournament level are shown as Played entries in a
 			// local list. The account's own levels are untouched.
-			Account.LevelState state = new Account.LevelState(Account.LevelState.State.Played, App.account.currentSpecialLevel);
-			levels.Add(state);
+			levels.Add(new Account.LevelState(Account.LevelState.State.Played, App.account.currentSpecialLevel));
 		}
 		Multiplayer.Tournament currentTournament = Multiplayer.GetCurrentTournament();
 		if(currentTournament && currentTournament.joined)
@@ -262,8 +261,7 @@ public class Screen_Map : ui.Screen
 			// The tournament level is left off the map once a final prize is set.
 			if(currentTournament.level && !currentTournament.finalPrize)
 			{
-				Account.LevelState state = new Account.LevelState(Account.LevelState.State.Played, currentTournament.level);
-				levels.Add(state);
+				levels.Add(new Account.LevelState(Account.LevelState.State.Played, currentTournament.level));
 			}
 		}
 		else
@@ -599,23 +597,21 @@ public class Screen_Map : ui.Screen
 						continue;
 					}
 
-					Location loc = location as Location;
-
 					// Each locked location gets a draw-order band of 100, with its parts at +0 to
 					// +3. The second locked location uses orders 200 to 203.
 					int order = 100 * lockOrder;
-					loc._MapImage._Position._Order = order;
-					m_mapLayer.CreateImage(loc._MapImage);
-					loc._MapLock._Position._Order = order + 1;
-					m_mapLayer.CreateImage(loc._MapLock);
-					loc._MapUnlockRank._Pos._Order = order + 1;
-					m_mapLayer.CreateText(loc._MapUnlockRank);
-					loc._MapUnlockRank2._Pos._Order = order + 1;
-					m_mapLayer.CreateText(loc._MapUnlockRank2);
-					loc._MapTitle._Pos._Order = order + 2;
-					m_mapLayer.CreateText(loc._MapTitle);
-					loc._MapUnlockButton._Position._Order = order + 3;
-					m_mapLayer.CreateButton(loc._MapUnlockButton, new ui.Event("show_location_unlock_window", new Window_Location.Params(item, m_locationUnlockAll)));
+					location._MapImage._Position._Order = order;
+					m_mapLayer.CreateImage(location._MapImage);
+					location._MapLock._Position._Order = order + 1;
+					m_mapLayer.CreateImage(location._MapLock);
+					location._MapUnlockRank._Pos._Order = order + 1;
+					m_mapLayer.CreateText(location._MapUnlockRank);
+					location._MapUnlockRank2._Pos._Order = order + 1;
+					m_mapLayer.CreateText(location._MapUnlockRank2);
+					location._MapTitle._Pos._Order = order + 2;
+					m_mapLayer.CreateText(location._MapTitle);
+					location._MapUnlockButton._Position._Order = order + 3;
+					m_mapLayer.CreateButton(location._MapUnlockButton, new ui.Event("show_location_unlock_window", new Window_Location.Params(item, m_locationUnlockAll)));
 
 					++lockOrder;
 				}
@@ -1167,7 +1163,7 @@ public class Screen_Map : ui.Screen
 		if(m_shopScreen || !_ShopScreen)
 			return ;
 		
-		m_shopScreen = (Screen_Shop)Instantiate(_ShopScreen);
+		m_shopScreen = Instantiate(_ShopScreen);
 		if(!m_shopScreen)
 			return ;
 
@@ -1225,8 +1221,7 @@ public class Screen_Map : ui.Screen
 			window.Init(offer, m_createLayer, m_destroyLayer);
 		else
 		{
-			TimeSpan time = dri.App.account.currentOfferTime;
-			window.Init(offer, time, m_createLayer, m_destroyLayer);
+			window.Init(offer, dri.App.account.currentOfferTime, m_createLayer, m_destroyLayer);
 		}
 		SetCustomWindow(window);
 	}
@@ -1258,10 +1253,8 @@ public class Screen_Map : ui.Screen
 	/// </summary>
 	int GetPlayerPlace(string levelID, int playerScore)
 	{
-		int place = -1;
-
 		if(levelID == null || levelID.Length == 0)
-			return place;
+			return -1;
 
 		List<int> scores = new List<int>();
 		if(dr.Facebook.hasFriendList)
