@@ -1195,16 +1195,16 @@ public class Screen_Map : ui.Screen
 		m_mapLayer.enabled = true;
 	}
 
-	void CreateLocationWindow(ShopItemBase l, ShopItemBase alternative)
+	void CreateLocationWindow(ShopItemBase location, ShopItemBase alternative)
 	{
-		if(!l || !_LocationWindow)
+		if(!location || !_LocationWindow)
 			return;
 
 		Window_Location window = InstantiateGui<Window_Location>(_LocationWindow);
 		if(!window)
 			return;
 
-		window.Init(l, alternative, m_createLayer, m_destroyLayer);
+		window.Init(location, alternative, m_createLayer, m_destroyLayer);
 		SetCustomWindow(window);
 	}
 
