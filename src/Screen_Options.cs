@@ -283,32 +283,28 @@ public class Screen_Options
 			case "switch_sound":
 				if(e.param is bool)
 				{
-					bool on = (bool)e.param;
-					dr.Sound.soundEnabled = on;
+					dr.Sound.soundEnabled = (bool)e.param;
 					dri.App.account.SaveSettings();
 				}
 				break;
 			case "set_sound_volume":
 				if(e.param is float)
 				{
-					float volume = (float)e.param;
-					dr.Sound.soundVolume = volume;
+					dr.Sound.soundVolume = (float)e.param;
 					dri.App.account.SaveSettings();
 				}
 				break;
 			case "switch_music":
 				if(e.param is bool)
 				{
-					bool on = (bool)e.param;
-					dr.Sound.musicEnabled = on;
+					dr.Sound.musicEnabled = (bool)e.param;
 					dri.App.account.SaveSettings();
 				}
 				break;
 			case "set_music_volume":
 				if(e.param is float)
 				{
-					float volume = (float)e.param;
-					dr.Sound.musicVolume = volume;
+					dr.Sound.musicVolume = (float)e.param;
 					dri.App.account.SaveSettings();
 				}
 				break;
@@ -702,14 +698,12 @@ public class Screen_Options
 	//награждалки
 	private void CreateRewardCoinsDialog()
     {
-        ui.Event toScreenOptions = new Event("screen_options");
-		CreateRewardCoinsDialog(toScreenOptions);
+		CreateRewardCoinsDialog(new Event("screen_options"));
 	}
 	
     private void CreateRewardCashDialog()
     {
-        ui.Event toScreenOptions = new Event("screen_options");
-        CreateRewardCashDialog(toScreenOptions);
+        CreateRewardCashDialog(new Event("screen_options"));
     }
 	
     
