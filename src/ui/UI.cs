@@ -97,15 +97,15 @@ namespace ui
 		/// </summary>
 		public static void GetScale(SizeScale scale, out float sx, out float sy)
 		{
-			float wx = m_screenWidth / designWidth;
-			float hy = m_screenHeight / designHeight;
+			float widthScale = m_screenWidth / designWidth;
+			float heightScale = m_screenHeight / designHeight;
 			switch(scale)
 			{
-				case SizeScale.Min:				sx = sy = Mathf.Min(wx, hy); break;
-				case SizeScale.Max:				sx = sy = Mathf.Max(wx, hy); break;
-				case SizeScale.Proportional:	sx = wx; sy = hy; break;
+				case SizeScale.Min:				sx = sy = Mathf.Min(widthScale, heightScale); break;
+				case SizeScale.Max:				sx = sy = Mathf.Max(widthScale, heightScale); break;
+				case SizeScale.Proportional:	sx = widthScale; sy = heightScale; break;
 				case SizeScale.NoScale:			sx = sy = 1.0f; break;
-				default:						sx = sy = hy; break;
+				default:						sx = sy = heightScale; break;
 			}
 		}
 
