@@ -28,7 +28,7 @@ public static class AdManager
 
 		m_adSystem = CreateAdSystem(_params.GetAdSystemName());
 		if (m_adSystem != null)
-			m_adSystem.Init((OnDismissAds) OnDismissAds, m_testMode, _enableLogging);
+			m_adSystem.Init(OnDismissAds, m_testMode, _enableLogging);
 
 		foreach (var _priority in _params.moreAppPriority) {
 
@@ -39,7 +39,7 @@ public static class AdManager
 			if (_adSystem == null)
 				continue;
 
-			_adSystem.Init((OnDismissAds)OnDismissAds, m_testMode, _enableLogging);
+			_adSystem.Init(OnDismissAds, m_testMode, _enableLogging);
 			m_moreApps.Add(_adSystem);
 		}
 
@@ -52,7 +52,7 @@ public static class AdManager
 			if (_adSystem == null)
 				continue;
 
-			_adSystem.Init((OnDismissAds)OnDismissAds, m_testMode, _enableLogging);
+			_adSystem.Init(OnDismissAds, m_testMode, _enableLogging);
 			m_videoSystems.Add(_adSystem);
 		}
 
@@ -648,10 +648,10 @@ public static class AdManager
 			}
 
 			var _intervals = new List<float>(adSystemsProb.Count);
-			float _value2 = 0;
+			float _sum = 0;
 			for (int i = 0; i < adSystemsProb.Count; i++) {
-				_intervals.Add(adSystemsProb[i].priority + _value2);
-				_value2 += adSystemsProb[i].priority;
+				_intervals.Add(adSystemsProb[i].priority + _sum);
+				_sum += adSystemsProb[i].priority;
 			}
 
 			float _rand = Rand.value * _maxValue;
