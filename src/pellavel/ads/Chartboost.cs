@@ -25,13 +25,13 @@ public class Chartboost : IAdSystem, IMoreAppAd, IRewardedVideoAdSystem
 		m_dismissCallback = dismissCallback;
 		CBSettings.enableLogging(enableLogging);
 
-		var _object = Resources.Load<global::ChartboostSDK.Chartboost>("Core/Chartboost");
-		if (!_object) {
+		var _prefab = Resources.Load<global::ChartboostSDK.Chartboost>("Core/Chartboost");
+		if (!_prefab) {
 			dri.App.Error("unable to load Chartboost object prefab");
 			return;
 		}
 
-		UnityEngine.Object.Instantiate(_object);
+		UnityEngine.Object.Instantiate(_prefab);
 		
 		// Handlers are bound to this instance but only touch static fields.
 		global::ChartboostSDK.Chartboost.didDismissInterstitial += OnDismissInterstitial;
@@ -84,8 +84,7 @@ public class Chartboost : IAdSystem, IMoreAppAd, IRewardedVideoAdSystem
 		if (m_initialized == false)
 			return false;
 		
-		CBLocation _location = GetCBLocation(adPlace);
-		global::ChartboostSDK.Chartboost.cacheInterstitial(_location);
+		global::ChartboostSDK.Chartboost.cacheInterstitial(GetCBLocation(adPlace));
 
 		// Returns true once caching is requested, and AdManager records the place as loaded on
 		// that basis.
@@ -122,8 +121,7 @@ public class Chartboost : IAdSystem, IMoreAppAd, IRewardedVideoAdSystem
 		if (!_zone) return false;
 
 		// The zone is looked up by name, but the Chartboost location is built from the zone id.
-		CBLocation _location = GetCBLocation(_zone.id);
-		return global::ChartboostSDK.Chartboost.hasRewardedVideo(_location);
+		return global::ChartboostSDK.Chartboost.hasRewardedVideo(GetCBLocation(_zone.id));
 	}
 
 	int IRewardedVideoAdSystem.GetVideoReward(string zone)
@@ -174,8 +172,7 @@ public class Chartboost : IAdSystem, IMoreAppAd, IRewardedVideoAdSystem
 		VideoZone _zone = GetZone(zone);
 		if (!_zone) return false;
 
-		CBLocation _location = GetCBLocation(_zone.id);
-		global::ChartboostSDK.Chartboost.showRewardedVideo(_location);
+		global::ChartboostSDK.Chartboost.showRewardedVideo(GetCBLocation(_zone.id));
 
 		return true;
 	}
