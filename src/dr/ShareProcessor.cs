@@ -53,14 +53,12 @@ namespace dr
 		}
 		public bool FacebookShare(String text, Texture2D image)
 		{
-			var status = Facebook.PostPicture(image, text);
-			m_facebookPosts.Add(status);
+			m_facebookPosts.Add(Facebook.PostPicture(image, text));
 			return true;
 		}
 		public bool ShareImage(String message, byte[] image, String url)
 		{
-			var status = Share.ShareImage(message, image, url);
-			m_shares.Add(status);
+			m_shares.Add(Share.ShareImage(message, image, url));
 			return true;
 		}
 		public void ManuaUpdate()
