@@ -157,14 +157,14 @@ namespace dr
 							m_playerName = new PlayerName(firstName, lastName);
 							m_gotName = true;
 						}
-						JsonData obj;
-						if (data.GetObject("picture", out obj) == false)
+						JsonData pictureObject;
+						if (data.GetObject("picture", out pictureObject) == false)
 							break;
-						JsonData data2;
-						if (obj.GetObject("data", out data2) == false)
+						JsonData pictureData;
+						if (pictureObject.GetObject("data", out pictureData) == false)
 							break;
 						string picture;
-						if (data2.GetString("url", out picture) == false)
+						if (pictureData.GetString("url", out picture) == false)
 							break;
 						m_coroutine.StartCoroutine(GetTexture(picture));
 						return;
@@ -225,9 +225,9 @@ namespace dr
 			{
 				if (m_coroutine) return;
 
-				GameObject obj = new GameObject("@facebook");
-				Object.DontDestroyOnLoad(obj);
-				m_coroutine = obj.AddComponent<Dummy>();
+				GameObject host = new GameObject("@facebook");
+				Object.DontDestroyOnLoad(host);
+				m_coroutine = host.AddComponent<Dummy>();
 			}
 		}
 		#endregion
@@ -257,7 +257,7 @@ namespace dr
 		static bool m_authCancelled = false;
 		static Permissions m_authPermissions = Permissions.None;
 		static bool m_defaultRequestDone = false;
-		static bool m_defaultRequestDone2 = false;
+		static bool m_friendListRequestDone = false;
 		static int m_passport = 0;
 		static List<string> m_permissions = new List<string>();
 		static bool m_initialized = false;
@@ -538,10 +538,10 @@ namespace dr
 
 			// The friend list waits until the permission list has arrived, so its user_friends
 			// check sees the real grants.
-			if (!m_defaultRequestDone2 && m_hasPermissions && isAuthorized())
+			if (!m_friendListRequestDone && m_hasPermissions && isAuthorized())
 			{
-				m_defaultRequestDone2 = true;
-				DoDefaultRequests2();
+				m_friendListRequestDone = true;
+				DoFriendListRequest();
 			}
 		}
 
@@ -568,9 +568,9 @@ namespace dr
 			DoRequestPlayerID();
 		}
 
-		private static void DoDefaultRequests2()
+		private static void DoFriendListRequest()
 		{
-			m_defaultRequestDone2 = true;
+			m_friendListRequestDone = true;
 			DoRequestPlayers();
 		}
 
@@ -626,18 +626,18 @@ namespace dr
 			if (json == false || json.isArray == false)
 				return;
 
-			int index = m_friends.Count;
+			int friendCount = m_friends.Count;
 
 			foreach (JsonValue j in json.GetArrayEmumerator())
 			{
 				if (j.isObject == false) continue;
 
-				JsonData obj = j.GetData();
+				JsonData friend = j.GetData();
 
 				string id, name;
 
-				if (obj.GetString("id", out id) == false ||
-					obj.GetString("name", out name) == false)
+				if (friend.GetString("id", out id) == false ||
+					friend.GetString("name", out name) == false)
 					continue;
 
 				// Friends already known are kept, so a repeated response only adds new ids.
@@ -649,15 +649,15 @@ namespace dr
 				// The name is split at the first space. "Ann Lee Ray" gives "Ann" and "Lee Ray".
 				// No space or a leading space keeps the whole name as the first name, and a
 				// trailing space gives an empty last name.
-				int s = name.IndexOf(" ");
-				if (s <= 0)
+				int space = name.IndexOf(" ");
+				if (space <= 0)
 					firstName = name;
 				else
 				{
-					firstName = name.Substring(0, s);
+					firstName = name.Substring(0, space);
 
-					if (s + 1 < name.Length)
-						lastname = name.Substring(s + 1);
+					if (space + 1 < name.Length)
+						lastname = name.Substring(space + 1);
 				}
 
 				m_friends.Add(id, new Player(id, firstName, lastname, DoRequest, DoPost));
@@ -665,7 +665,7 @@ namespace dr
 
 			// passport changes whenever the player or the friend set changes, or on the first
 			// friend list, so the game can compare it to detect new data.
-			if (index != m_friends.Count || !m_hasFriendList)
+			if (friendCount != m_friends.Count || !m_hasFriendList)
 				++m_passport;
 			m_hasFriendList = true;
 		}
@@ -692,11 +692,11 @@ namespace dr
 				if (j.isObject == false)
 					return;
 
-				JsonData obj = j.GetData();
+				JsonData entry = j.GetData();
 
 				string name, status;
-				if (obj.GetString("permission", out name) == false ||
-					obj.GetString("status", out status) == false ||
+				if (entry.GetString("permission", out name) == false ||
+					entry.GetString("status", out status) == false ||
 					status != "granted")
 					continue;
 
@@ -714,10 +714,10 @@ namespace dr
 				return;
 			}
 
-			foreach (AuthorizationData pp in m_authorizations)
+			foreach (AuthorizationData authorization in m_authorizations)
 			{
-				if (pp.permissions != permissions) continue;
-				pp.actions.Add(action);
+				if (authorization.permissions != permissions) continue;
+				authorization.actions.Add(action);
 				return;
 			}
 
