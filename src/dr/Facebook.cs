@@ -576,14 +576,12 @@ namespace dr
 
 		private static void DoRequest(string url, Permissions permissions, Request.ResultDelegate del)
 		{
-			Request req = new Request(url, permissions, del);
-			m_requests.Add(req);
+			m_requests.Add(new Request(url, permissions, del));
 		}
 
 		private static void DoPost(string url, WWWForm form, Permissions permissions, Request.ResultDelegate del)
 		{
-			Request req = new Request(url, form, permissions, del);
-			m_requests.Add(req);
+			m_requests.Add(new Request(url, form, permissions, del));
 		}
 
 		private static void MeHandler(string data, bool error)
@@ -778,8 +776,7 @@ namespace dr
 
 		private static void AddPermissions(Permissions p)
 		{
-			string[] ps = GetStringPermissionsArray(p);
-			foreach (string s in ps)
+			foreach (string s in GetStringPermissionsArray(p))
 				if (!m_permissions.Contains(s))
 					m_permissions.Add(s);
 		}
@@ -802,9 +799,7 @@ namespace dr
 		{
 			if (!isAuthorized()) return false;
 
-			string[] perm = GetStringPermissionsArray(permissions);
-
-			foreach (string p in perm)
+			foreach (string p in GetStringPermissionsArray(permissions))
 				if (!m_permissions.Contains(p))
 					return false;
 
