@@ -175,10 +175,10 @@ namespace dr
 		public Dictionary<String, int> GetTopScores()
 		{
 			var results = new Dictionary<String, int>(m_levelScores.Count);
-			foreach (var panel in m_levelScores)
+			foreach (var entry in m_levelScores)
 			{
-				if (panel.Value.Count > 0)
-					results.Add(panel.Key, panel.Value[0]);
+				if (entry.Value.Count > 0)
+					results.Add(entry.Key, entry.Value[0]);
 			}
 			return results;
 		}
@@ -222,9 +222,9 @@ namespace dr
 			int levelCount = m_prefs.GetInt("levelCount");
 			// Entries are keyed by index, as Save writes them; an empty ID or a zero count skips
 			// the entry.
-			for (int panelIndex = 0; panelIndex < levelCount; panelIndex++)
+			for (int levelIndex = 0; levelIndex < levelCount; levelIndex++)
 			{
-				String keySuffix = panelIndex.ToString();
+				String keySuffix = levelIndex.ToString();
 				String levelID = m_prefs.GetString("levelID", keySuffix);
 				int scoreCount = m_prefs.GetInt("levelScoreCount", keySuffix);
 
@@ -257,19 +257,19 @@ namespace dr
 			// larger earlier save are ignored.
 			m_prefs.SetInt(m_levelScores.Count, "levelCount");
 
-			int panelIndex = 0;
-			foreach (var panel in m_levelScores)
+			int levelIndex = 0;
+			foreach (var entry in m_levelScores)
 			{
-				String keySuffix = panelIndex.ToString();
-				int scoreCount = Mathf.Min(panel.Value.Count, MAX_SCORE_COUNT);
+				String keySuffix = levelIndex.ToString();
+				int scoreCount = Mathf.Min(entry.Value.Count, MAX_SCORE_COUNT);
 
-				m_prefs.SetString(panel.Key, "levelID", keySuffix);
+				m_prefs.SetString(entry.Key, "levelID", keySuffix);
 				m_prefs.SetInt(scoreCount, "levelScoreCount", keySuffix);
 
 				for (int scoreIndex = 0; scoreIndex < scoreCount; scoreIndex++)
-					m_prefs.SetInt(panel.Value[scoreIndex], "levelScore", keySuffix, scoreIndex.ToString());
+					m_prefs.SetInt(entry.Value[scoreIndex], "levelScore", keySuffix, scoreIndex.ToString());
 
-				panelIndex++;
+				levelIndex++;
 			}
 		}
 
