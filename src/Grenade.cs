@@ -43,7 +43,7 @@ public class Grenade : dr.Grenade
 
     private float m_downTimer;
 
-    private float m_explosionRadius1;
+    private float m_inverseExplosionRadius;
 
     private System.Action<float> m_explosionHandler;
 
@@ -61,7 +61,7 @@ public class Grenade : dr.Grenade
         m_downTimer = 0f;
         // Inverse radius, used for linear damage falloff. With radius 5 this is 0.2, so an enemy
         // 2.5 away takes half damage. A zero or negative radius falls back to 1.
-        m_explosionRadius1 = _ExplosionRadius > 0f ? 1f / _ExplosionRadius : 1f;
+        m_inverseExplosionRadius = _ExplosionRadius > 0f ? 1f / _ExplosionRadius : 1f;
 
         m_rigidbody = GetComponentInChildren<Rigidbody>();
         // Stays kinematic until Throw or Drop releases it to physics.
@@ -167,7 +167,7 @@ public class Grenade : dr.Grenade
 
             // The count includes only enemies that were alive and were reported exploded. It feeds
             // SetMaxExplodedZombies.
-            if (Explode(col.gameObject, explosionPos, _ExplosionRadius, _ExplosionDamage * DAMAGE_MULTIPLIER, m_explosionRadius1, _ExplosionPower, true))
+            if (Explode(col.gameObject, explosionPos, _ExplosionRadius, _ExplosionDamage * DAMAGE_MULTIPLIER, m_inverseExplosionRadius, _ExplosionPower, true))
                 explodedCount++;
         }
         App.LStates.SetMaxExplodedZombies(explodedCount);

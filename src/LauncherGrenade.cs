@@ -37,7 +37,7 @@ public class LauncherGrenade : MonoBehaviour
 
     private float m_downTimer;
 
-    private float m_explosionRadius1;
+    private float m_inverseExplosionRadius;
 
     private int ENEMY_LAYER;
 
@@ -51,7 +51,7 @@ public class LauncherGrenade : MonoBehaviour
         m_downTimer = 0f;
         // Inverse radius for linear damage falloff, the same as in Grenade. A zero or negative
         // radius uses 1.
-        m_explosionRadius1 = _ExplosionRadius > 0f ? 1f / _ExplosionRadius : 1f;
+        m_inverseExplosionRadius = _ExplosionRadius > 0f ? 1f / _ExplosionRadius : 1f;
 
         m_rigidbody = GetComponentInChildren<Rigidbody>();
     }
@@ -99,7 +99,7 @@ public class LauncherGrenade : MonoBehaviour
                 continue;
 
             // Kills count as weapon kills, and the result is not used for an exploded count.
-            Grenade.Explode(col.gameObject, explosionPos, _ExplosionRadius, _ExplosionDamage * DAMAGE_MULTIPLIER, m_explosionRadius1, _ExplosionPower, false);
+            Grenade.Explode(col.gameObject, explosionPos, _ExplosionRadius, _ExplosionDamage * DAMAGE_MULTIPLIER, m_inverseExplosionRadius, _ExplosionPower, false);
         }
 
         // A decal also requires a current level, because it is registered there.
