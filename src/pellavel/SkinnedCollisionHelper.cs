@@ -130,7 +130,7 @@ namespace pellavel
 
         bool TestIntersection(int[] triangles, int triangleIndex, Vector3[] vertices, Ray ray, out Vector3 point)
         {
-			const float m_epsilon = 0.000001f;
+			const float epsilon = 0.000001f;
 			point = Vector3.zero;
 			
 			int index0 = triangles[triangleIndex];
@@ -148,23 +148,23 @@ namespace pellavel
             float det = Vector3.Dot(edge1, p);
 
 			// Rejects triangles facing away by winding, and near-parallel ones.
-			if(det < m_epsilon) {
+			if(det < epsilon) {
 				return false;
 			}
 			
             Vector3 T = ray.origin - vertex0;
 
-			// u0 and v stay scaled by det, so their bounds compare against det instead of 0..1,
+			// u and v stay scaled by det, so their bounds compare against det instead of 0..1,
 			// and the only division is for t.
-			float u0 = Vector3.Dot(T, p);
-			if(u0 < 0f || u0 > det) {
+			float u = Vector3.Dot(T, p);
+			if(u < 0f || u > det) {
 				return false;
 			}
 			
             Vector3 Q = Vector3.Cross(T, edge1);
             float v = Vector3.Dot(ray.direction, Q);
 			
-			if(v < 0f || (u0 + v) > det) {
+			if(v < 0f || (u + v) > det) {
 				return false;
 			}
 			
