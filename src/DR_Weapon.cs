@@ -10,7 +10,6 @@ public class DR_Weapon : dr.Weapon
 		if (weaponName == "stakeGun_hc")
 			weaponName = "stakeGun";
 
-		string name = "Weapons/" + weaponName;
-		return Resources.Load<Weapon>(name);
+		return Resources.Load<Weapon>("Weapons/" + weaponName);
 	}
 }
