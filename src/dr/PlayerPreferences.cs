@@ -268,7 +268,7 @@ namespace dr
                 bytes = uncompressedData;
 
 
-                Dictionary<string, object> ground = null;
+                Dictionary<string, object> loaded = null;
                 switch (fmt)
                 {
                     // Only read here; saving always writes the JSON format.
@@ -280,32 +280,32 @@ namespace dr
                             f.Binder = new SafeBinder();
                             var o = f.Deserialize(ms);
                             if (!(o is Dictionary<string, object>)) return false;
-                            ground = o as Dictionary<string, object>;
+                            loaded = o as Dictionary<string, object>;
                         }
                         break;
                     }
                     case FORMAT_JSON:
                     {
                         var json = dr.utils.Array.BytesToString(bytes);
-                        ground = Deserialize(json);
+                        loaded = Deserialize(json);
                         break;
                     }
 
                     default: return false;
                 }
-                if (null == ground) return false;
+                if (null == loaded) return false;
 
                 if (local)
                 {
-                    SetVersionParams(ground, false);
-                    m_localPrefs = ground;
+                    SetVersionParams(loaded, false);
+                    m_localPrefs = loaded;
                 }
                 else
                 {
                     // Must be read before SetVersionParams, which overwrites versionBundle.
-                    m_loadedVersionBundle = GetString(ground, "prefs", "versionBundle");
-                    SetVersionParams(ground, false);
-                    m_prefs = ground;
+                    m_loadedVersionBundle = GetString(loaded, "prefs", "versionBundle");
+                    SetVersionParams(loaded, false);
+                    m_prefs = loaded;
                 }
                 return true;
             }
@@ -501,16 +501,16 @@ namespace dr
 
         private static void SetBool(Dictionary<string, object> prefs, bool value, params string[] keys)
         {
-            prefs[GenerateKey(keys)] = (object)value;
+            prefs[GenerateKey(keys)] = value;
         }
         private static bool GetBool(Dictionary<string, object> prefs, params string[] keys)
         {
-            return Get(prefs, GenerateKey(keys), (bool)false);
+            return Get(prefs, GenerateKey(keys), false);
         }
 
     	private static void SetInt(Dictionary<string, object> prefs, int value, params string[] keys)
         {
-            prefs[GenerateKey(keys)] = (object)value;
+            prefs[GenerateKey(keys)] = value;
         }
         private static int GetInt(Dictionary<string, object> prefs, params string[] keys)
         {
@@ -519,7 +519,7 @@ namespace dr
 
     	private static void SetInt64(Dictionary<string, object> prefs, Int64 value, params string[] keys)
         {
-            prefs[GenerateKey(keys)] = (object)value;
+            prefs[GenerateKey(keys)] = value;
         }
         private static Int64 GetInt64(Dictionary<string, object> prefs, params string[] keys)
         {
@@ -528,7 +528,7 @@ namespace dr
 
     	private static void SetFloat(Dictionary<string, object> prefs, float value, params string[] keys)
     	{
-            prefs[GenerateKey(keys)] = (object)value;
+            prefs[GenerateKey(keys)] = value;
     	}
     	private static float GetFloat(Dictionary<string, object> prefs, params string[] keys)
     	{
@@ -537,7 +537,7 @@ namespace dr
 
     	private static void SetString(Dictionary<string, object> prefs, string value, params string[] keys)
     	{
-            prefs[GenerateKey(keys)] = (object)value;
+            prefs[GenerateKey(keys)] = value;
     	}
     	private static string GetString(Dictionary<string, object> prefs, params string[] keys)
     	{
