@@ -90,7 +90,7 @@ public class Screen_PicturePost : ui.Screen
 	{
 		base.ManualUpdate();
 
-		m_shareProcessor.ManuaUpdate();
+		m_shareProcessor.ManualUpdate();
 		dr.ShareProcessor.Event e = m_shareProcessor.PopEvent();
 		if(e == null)
 			return;

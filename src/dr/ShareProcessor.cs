@@ -61,7 +61,7 @@ namespace dr
 			m_shares.Add(Share.ShareImage(message, image, url));
 			return true;
 		}
-		public void ManuaUpdate()
+		public void ManualUpdate()
 		{
 			// Only the first action advances per call, so actions run strictly one after another.
 			if (m_actions.Count > 0)
