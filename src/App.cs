@@ -1334,7 +1334,7 @@ public class App: dri.App
     JsonData iapSection;
     if(js.GetArray("iaps", out iapSection))
     {
-      foreach(JsonValue jv in iapSection.GetArrayEmumerator())
+      foreach(JsonValue jv in iapSection.GetArrayEnumerator())
       {
         // get item object
         JsonData json = jv.GetData();

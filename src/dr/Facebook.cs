@@ -626,7 +626,7 @@ namespace dr
 
 			int friendCount = m_friends.Count;
 
-			foreach (JsonValue j in json.GetArrayEmumerator())
+			foreach (JsonValue j in json.GetArrayEnumerator())
 			{
 				if (j.isObject == false) continue;
 
@@ -685,7 +685,7 @@ namespace dr
 			JsonData json = GetJSONData(data);
 			if (json == false || json.isArray == false) return;
 
-			foreach (JsonValue j in json.GetArrayEmumerator())
+			foreach (JsonValue j in json.GetArrayEnumerator())
 			{
 				if (j.isObject == false)
 					return;

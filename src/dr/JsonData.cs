@@ -91,7 +91,7 @@ namespace dr
 		/// <summary>
 		/// The elements of an array (none for other values).
 		/// </summary>
-		public IEnumerable<JsonValue> GetArrayEmumerator()
+		public IEnumerable<JsonValue> GetArrayEnumerator()
 		{
 			if (m_token.Type != JTokenType.Array)
 				yield break;
@@ -102,7 +102,7 @@ namespace dr
 		/// <summary>
 		/// The key/value pairs of an object (none for other values).
 		/// </summary>
-		public IEnumerable<JsonValue> GetObjectEmumerator()
+		public IEnumerable<JsonValue> GetObjectEnumerator()
 		{
 			if (m_token.Type != JTokenType.Object)
 				yield break;

@@ -517,7 +517,7 @@ public static class AdManager
 				JsonData _json_adsProb;
 				if (_json_ads.GetArray("prob", out _json_adsProb)) {
 					int i = 0;
-					foreach (JsonValue _jv in _json_adsProb.GetArrayEmumerator()) {
+					foreach (JsonValue _jv in _json_adsProb.GetArrayEnumerator()) {
 						if (i >= _params.adsProb.Length)
 							break;
 						_jv.GetValue_Float(out _params.adsProb[i]);
@@ -527,7 +527,7 @@ public static class AdManager
 
 				JsonData _json_priorities;
 				if (_json_ads.GetObject("priorities", out _json_priorities)) {
-					foreach (JsonValue _jv in _json_priorities.GetObjectEmumerator()) {
+					foreach (JsonValue _jv in _json_priorities.GetObjectEnumerator()) {
 						if (_jv.isPair == false)
 							continue;
 
@@ -543,7 +543,7 @@ public static class AdManager
 
 			JsonData _json_moreApp;
 			if (_prop.GetObject("moreApp", out _json_moreApp)) {
-				foreach (JsonValue _jv in _json_moreApp.GetObjectEmumerator()) {
+				foreach (JsonValue _jv in _json_moreApp.GetObjectEnumerator()) {
 					if (_jv.isPair == false)
 						continue;
 
@@ -558,7 +558,7 @@ public static class AdManager
 
 			JsonData _json_rewardedVideo;
 			if (_prop.GetObject("rewardedVideo", out _json_rewardedVideo)) {
-				foreach (JsonValue _jv in _json_rewardedVideo.GetObjectEmumerator()) {
+				foreach (JsonValue _jv in _json_rewardedVideo.GetObjectEnumerator()) {
 					if (_jv.isPair == false)
 						continue;
 
