@@ -29,8 +29,8 @@ namespace dr
 		static public string galreNex_SiteUrl		  { get { return "http://www.studio.example";	}}
 		static public string galreNex_MobileSiteUrl  { get { return "http://news.studio.example";	}}
 		static public string galreNex_NewsSiteUrl	  { get { return "http://news.studio.example";		}}
-		static public string galreNex_FaceboolWebUrl { get { return "https://www.facebook.com/examplestudio";		}}
-		static public string galreNex_FaceboolAppUrl { get { return "fb://page/000000000000000";		}}
+		static public string galreNex_FacebookWebUrl { get { return "https://www.facebook.com/examplestudio";		}}
+		static public string galreNex_FacebookAppUrl { get { return "fb://page/000000000000000";		}}
 		static public string galreNex_TwitterUrl	  { get { return "http://twitter.com/examplestudio";			}}
 		
 		static public string rateUsURL				  { get { return "market://details?id=com.example.deadroute"; }}

@@ -375,7 +375,7 @@ public class Screen : MonoBehaviour
 
 	public void OpenjalroDexFacebookPage()
 	{
-		Url.Open(Constants.galreNex_FaceboolWebUrl);
+		Url.Open(Constants.galreNex_FacebookWebUrl);
 	}
 	#endregion
 
